@@ -1,0 +1,366 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Authorization;
+using DorroRel;
+using DorroRel.Sql;
+using DorroRel.Sql.Columns;
+using DorroRel.Areas.Admin.ViewModels.Setup;
+using DorroRel.Security;
+using DorroRel.Services;
+using Microsoft.Extensions.Logging;
+using Microsoft.AspNetCore.Identity;
+using Norvitor.Utils;
+using System.Security.Claims;
+using System.Text.RegularExpressions;
+using System.IO;
+using System.Text.Encodings.Web;
+
+namespace DorroRel.Areas.Admin.Controllers
+{
+    [Area("Admin")]
+    public class SetupController : Controller
+    {
+
+        private readonly UserManager<ApplicationUser> _usersManager;
+        private readonly SignInManager<ApplicationUser> _signInManager;
+        private readonly IEmailSender _emailSender;
+        private readonly ILogger _logger;
+
+        public async Task<ActionResult> Index()
+        {
+            if (App.DatabaseIsSetUp)
+            {
+                Claim claimForAdminRole = new Claim(
+                    "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                    "Application Administrator",
+                    "http://www.w3.org/2001/XMLSchema#string",
+                    App.IdentityIssuer);
+                var administratorAccounts = await _usersManager.GetUsersForClaimAsync(claimForAdminRole);
+
+                if (administratorAccounts.Count == 0)
+                    return RedirectToAction(nameof(AdminAccount));
+                return RedirectToAction(nameof(Install));
+            }
+            else
+                return View();
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public ViewResult MissingConfigSettings()
+        {
+            Install_ViewModel viewModel = new Install_ViewModel();
+
+            DirectoryInfo diApp_Data = new DirectoryInfo(Path.Combine(App.PhysicalDirSourceRoot, "App_Data"));
+            viewModel.TSQL_Script_Folders = new List<DirectoryInfo>();
+            viewModel.TSQL_Script_Files = new List<FileInfo>();
+
+            _logger.LogInformation("Database Transact-SQL scripts for setting up the application database:");
+
+            foreach (DirectoryInfo diSetup in diApp_Data.GetDirectories("Setup_*"))
+            {
+                _logger.LogInformation(diSetup.FullName);
+                viewModel.TSQL_Script_Folders.Add(diSetup);
+                foreach (FileInfo ScriptFile in diSetup.GetFiles("*.sql"))
+                {
+                    _logger.LogInformation("   > " + ScriptFile.Name);
+                    viewModel.TSQL_Script_Files.Add(ScriptFile);
+                }
+            }
+
+            return View(viewModel);
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public ViewResult Install()
+        {
+            Install_ViewModel viewModel = new Install_ViewModel();
+
+            DirectoryInfo diApp_Data = new DirectoryInfo(Path.Combine(App.PhysicalDirSourceRoot, "App_Data"));
+            viewModel.TSQL_Script_Folders = new List<DirectoryInfo>();
+            viewModel.TSQL_Script_Files = new List<FileInfo>();
+
+            _logger.LogInformation("Database Transact-SQL scripts for setting up the application database:");
+
+            foreach (DirectoryInfo diSetup in diApp_Data.GetDirectories("Setup_*"))
+            {
+                _logger.LogInformation(diSetup.FullName);
+                viewModel.TSQL_Script_Folders.Add(diSetup);
+                foreach (FileInfo ScriptFile in diSetup.GetFiles("*.sql"))
+                {
+                    _logger.LogInformation("   > " + ScriptFile.Name);
+                    viewModel.TSQL_Script_Files.Add(ScriptFile);
+                }
+            }
+
+            return View(viewModel);
+        }
+
+        [HttpPost]
+        [AllowAnonymous]
+        [ValidateAntiForgeryToken]
+        public async Task<string> Install_RunScript(string ScriptFileName)
+        {
+            string scriptFile = Path.Combine(App.PhysicalDirSourceRoot, "App_Data", ScriptFileName);
+
+            string appDataFolder = Path.GetFullPath(Path.Combine(App.PhysicalDirSourceRoot, "App_Data")) + Path.DirectorySeparatorChar;
+            if (!Path.GetFullPath(scriptFile).StartsWith(appDataFolder, StringComparison.OrdinalIgnoreCase))
+                return "The script file is not located in the application data folder.";
+
+            _logger.LogInformation("Executing T-SQL " + scriptFile);
+
+            string TransactSqlScript;
+            using (StreamReader sR = new StreamReader(new FileStream(scriptFile, FileMode.Open, FileAccess.Read)))
+            {
+                TransactSqlScript = sR.ReadToEnd();
+            }
+
+            string returnMessage = "OK";
+            using (Database db = new Database())
+            {
+                Regex rxGOStatement = new Regex(@"^GO", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+                string[] sqlStatements = rxGOStatement.Split(TransactSqlScript);
+
+                foreach (string sqlStatement in sqlStatements)
+                {
+                    string sqlStatementTrimmed = sqlStatement.Trim();
+                    if (!string.IsNullOrWhiteSpace(sqlStatementTrimmed))
+                    {
+                        try
+                        {
+                            await db.ExecuteTextCommandAsync(sqlStatementTrimmed, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            returnMessage = ex.Message;
+                        }
+                    }
+                }
+            }
+            
+            return returnMessage;
+        }
+
+        [HttpGet]
+        [AllowAnonymous]
+        public async Task<ViewResult> AdminAccount()
+        {
+            AdminAccount_ViewModel viewModel = 
+                new AdminAccount_ViewModel();
+
+            viewModel.SendReminder = false;
+
+            Claim claimForAdminRole = new Claim(
+                "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                "Application Administrator",
+                "http://www.w3.org/2001/XMLSchema#string",
+                App.IdentityIssuer);
+
+            viewModel.Administrators = await _usersManager.GetUsersForClaimAsync(claimForAdminRole);
+
+            viewModel.SuggestedPassword =
+                SecurityHelper.GeneratePassword(8, 2, 2, 2, 2);
+
+            return View(viewModel);
+        }
+
+        [HttpPost]
+        [AllowAnonymous]
+        [ValidateAntiForgeryToken]
+        public async Task<ActionResult> AdminAccount(AdminAccount_ViewModel viewModel)
+        {
+            
+            var msg = new AppMessage();
+            if (string.IsNullOrEmpty(viewModel.Password))
+            {
+                msg.AppendMessage("You must provide an administrator password.");
+            }
+            else
+            {
+                if (viewModel.Password != viewModel.PasswordConfirm)
+                {
+                    msg.AppendMessage("Please check your password input. The two passwords don't match.");
+                }
+            }
+
+            if (string.IsNullOrEmpty(viewModel.EmailAddress) || !EmailAddressValidator.IsValidEmailAddress(viewModel.EmailAddress))
+            {
+                msg.AppendMessage("The e-mail address is missing or invalid. You need to provide an e-mail address for password reset purposes.");
+            }
+
+            if (msg.Count > 0)
+            {
+                ViewBag.AppMessage = msg.ToHtmlError();
+                viewModel.SuggestedPassword = SecurityHelper.GeneratePassword(8, 2, 2, 2, 2);
+                return View(viewModel);
+            }
+
+
+
+            Claim claimForAdminRole = new Claim(
+                "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                "Application Administrator",
+                "http://www.w3.org/2001/XMLSchema#string",
+                App.IdentityIssuer);
+
+            viewModel.Administrators = await _usersManager.GetUsersForClaimAsync(claimForAdminRole);
+
+            if (viewModel.Administrators.Count == 0)
+            {
+                ApplicationUser applicationAddministrator =
+                    new ApplicationUser { UserName = "Administrator", Email = viewModel.EmailAddress };
+
+                applicationAddministrator.FirstName = "Master-Admin";
+                applicationAddministrator.LastName = "Builtin-User";
+                applicationAddministrator.EmailConfirmed = true;
+
+                IdentityResult result = await _usersManager.CreateAsync(applicationAddministrator, viewModel.Password);
+                if (result.Succeeded)
+                {
+                    // Add Roles
+                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
+                    "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier",
+                    "Administrator",
+                    "http://www.w3.org/2001/XMLSchema#string",
+                    App.IdentityIssuer));
+
+                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
+                        "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname",
+                        "Master-Admin",
+                        "http://www.w3.org/2001/XMLSchema#string",
+                        App.IdentityIssuer));
+
+                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
+                        "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name",
+                        "Builtin-User",
+                        "http://www.w3.org/2001/XMLSchema#string",
+                        App.IdentityIssuer));
+
+                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
+                        "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                        "Application Administrator",
+                        "http://www.w3.org/2001/XMLSchema#string",
+                        App.IdentityIssuer));
+
+                    // Login and Redirect to Settings
+                    await _signInManager.SignInAsync(applicationAddministrator, isPersistent: false);
+
+                    if (viewModel.SendReminder)
+                    {
+                        EmailLayout reminderEmail = new EmailLayout(
+                        EmailLayout.MasterTemplateFile,
+                        "Setup/AdminAccount/Reminder.html");
+
+                        string AppRootURL =
+                            EmailTemplateLocalizer.GetApplicationRootURL(this.HttpContext);
+
+                        Dictionary<string, string> personalizationStrings = new Dictionary<string, string>();
+
+                        personalizationStrings.Add("{# Application Full URL #}", EmailTemplateLocalizer.GetApplicationRootURL(this.HttpContext));
+                        personalizationStrings.Add("{# User Name #}", "Administrator");
+                        personalizationStrings.Add("{# Password #}", HtmlEncoder.Default.Encode(viewModel.Password));
+                        personalizationStrings.Add("{# eMail Address #}", viewModel.EmailAddress);
+                        personalizationStrings.Add("{# Account Profile URL #}", AppRootURL + Url.Action("Index", "Account"));
+                        personalizationStrings.Add("{# Forgotten Password URL #}", AppRootURL + Url.Action("ForgotPassword", "Account"));
+                        personalizationStrings.Add("{# Login URL #}", AppRootURL + Url.Action("Login", "Account"));
+
+                        reminderEmail.Personalize(personalizationStrings);
+
+                        var potentialErrors = await _emailSender.SendEmailAsync(viewModel.EmailAddress, reminderEmail.Subject, reminderEmail.Body);
+                        if (potentialErrors != null && potentialErrors.Count > 0)
+                        {
+                            msg.AppendMessage("Errors occured while sending you the confirmation e-mail with the newly created account details:");
+                            msg.AppendRaw("<ul>");
+                            foreach (var error in potentialErrors)
+                            {
+                                msg.AppendRaw("<li>" + error + "</li>");
+                            }
+                            msg.AppendRaw("</ul>");
+                        }
+                    }
+
+                    return RedirectToAction(nameof(Settings));
+                }
+                else
+                {
+                    msg.AppendMessage("The application failed to create the built-in ADMINISTRATOR account. Please consult error messages below and try to fix the input.");
+                    foreach (var error in result.Errors)
+                    {
+                        msg.AppendMessage(error.Description);
+                    }
+                    ViewBag.AppMessage = msg.ToHtmlError();
+                    viewModel.SuggestedPassword = SecurityHelper.GeneratePassword(8, 2, 2, 2, 2);
+                    return View(viewModel);
+                }
+                
+            }
+            else
+            {
+                return RedirectToAction(nameof(Settings));
+            }
+
+        }
+
+        [HttpGet]
+        [Authorize(Roles = "Application Administrator")]
+        public ViewResult Settings()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        [Authorize(Roles = "Application Administrator")]
+        [ValidateAntiForgeryToken]
+        public ActionResult Settings(IFormCollection fields)
+        {
+            Dictionary<string, string> settingsSubmitted = new Dictionary<string, string>();
+            foreach (var key in this.Request.Form.Keys)
+            {
+                if (key == "__RequestVerificationToken")
+                    continue;
+
+                settingsSubmitted.Add(key, this.Request.Form[key]);
+            }
+
+            App.SaveSettings(settingsSubmitted);
+
+            App.LoadSettings();
+
+            // We assume Database is ready. No need to store this flag, 
+            // the App has been reset therefore the setting value has been lost,
+            // so it will fallback to false by default.
+            App.DatabaseIsSetUp = true;
+
+            return RedirectToAction("Index", "Home", new { area = "Admin" });
+        }
+
+        [HttpGet]
+        [Authorize(Roles = "Application Administrator")]
+        public ViewResult Confirm_Settings()
+        {
+            return View();
+        }
+
+        //#####################################################
+        //######################                ###############
+        //###################### Master Setup   ###############
+        //######################                ###############
+        public SetupController(
+             UserManager<ApplicationUser> usersManager,
+             SignInManager<ApplicationUser> signInManager,
+             IEmailSender emailSender,
+             ILoggerFactory loggerFactory)
+        {
+            _usersManager = usersManager;
+            _signInManager = signInManager;
+            _emailSender = emailSender;
+            _logger = loggerFactory.CreateLogger("Setup");
+        }
+        //#####################################################
+
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace DorroRel.Areas.CRM.Models {
+    /// <summary>
+    /// Flag custom field; only its presence counts, with no value property.
+    /// </summary>
+    public class OrgFlagModel {
+        public long? ID { get; set; }
+        public int OrganizationID { get; set; }
+        public short FieldID { get; set; }
+        /// <summary>
+        /// Always Flag; it has no setter.
+        /// </summary>
+        public FieldType FieldType { get { return FieldType.Flag; } }
+        public string Name { get; set; }
+        public string Category { get; set; }
+        public string Comments { get; set; }
+        public string UpdatedBy { get; set; }
+        public DateTime UpdatedOn { get; set; } = DateTime.Now;
+    }
+}
