@@ -18,7 +18,6 @@ using DorroRel;
 #nullable disable
 #nullable restore
 #line 2 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Extensions;
 
 #line default
 #line hidden
@@ -53,42 +52,36 @@ using DorroRel.Models;
 #nullable disable
 #nullable restore
 #line 7 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Models.EU_GeneralViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 8 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Models.EU_SalesOrdersViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 9 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Models.EU_PurchaseOrdersViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 10 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Models.EU_GeneralLedgerViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 11 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Models.EU_AccountingViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 12 "C:\Draritec\GitHub\DorroRel\DorroRel\Areas\CRM\Views\_ViewImports.cshtml"
-using DorroRel.Helpers;
 
 #line default
 #line hidden

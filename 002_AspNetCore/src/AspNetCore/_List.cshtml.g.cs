@@ -11,17 +11,14 @@ namespace AspNetCore
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     #line 1 "/Areas/CRM/Views/_ViewImports.cshtml"
-    using DorroRel.Areas.CRM.Models.AccessViewModels;
 
     #line default
     #line hidden
     #line 2 "/Areas/CRM/Views/_ViewImports.cshtml"
-    using DorroRel.Areas.CRM.Models.ClientViewModels;
 
     #line default
     #line hidden
     #line 3 "/Areas/CRM/Views/_ViewImports.cshtml"
-    using DorroRel.Areas.CRM.Models.DictViewModels;
 
     #line default
     #line hidden

@@ -33,7 +33,6 @@ using DorroRel;
 
 #line default
 #line hidden
-    using TagHelperFilePath = global::Microsoft.AspNetCore.Razor.TagHelpers.TagHelperFilePathAttribute;
     using Microsoft.AspNetCore.Mvc.Razor.Internal;
 
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"SHA1", @"3366584cd160f41f7adae64066e92bb655a24d28", @"/Areas/TimeSheet/Views/Projects/_Search.cshtml")]

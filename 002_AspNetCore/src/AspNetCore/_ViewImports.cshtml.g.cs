@@ -10,21 +10,18 @@ namespace AspNetCore
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
 #nullable restore
 #line 1 "/Areas/CRM/Views/_ViewImports.cshtml"
-using DorroRel.Areas.CRM.Models.AccessViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 2 "/Areas/CRM/Views/_ViewImports.cshtml"
-using DorroRel.Areas.CRM.Models.ClientViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 3 "/Areas/CRM/Views/_ViewImports.cshtml"
-using DorroRel.Areas.CRM.Models.DictViewModels;
 
 #line default
 #line hidden

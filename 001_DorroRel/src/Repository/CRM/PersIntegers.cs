@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using DorroRel.Sql;
 using DorroRel.Areas.CRM.Models;
-using DorroRel.Utility;
 
 namespace DorroRel.Repository.CRM
 {

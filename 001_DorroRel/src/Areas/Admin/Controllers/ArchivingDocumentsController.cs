@@ -1,4 +1,4 @@
-using DorroRel.Areas.Archiving.Models.DocumentModel;
+using static DorroRel.Areas.Archiving.Models.DocumentModel;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;

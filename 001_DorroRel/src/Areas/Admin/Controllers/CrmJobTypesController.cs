@@ -1,5 +1,5 @@
 using DorroRel.Areas.Admin.ViewModels.CrmJobTypes;
-using DorroRel.Areas.CRM.Models.RelationOrgsPersModel;
+using static DorroRel.Areas.CRM.Models.RelationOrgsPersModel;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Norvitor.Utils;

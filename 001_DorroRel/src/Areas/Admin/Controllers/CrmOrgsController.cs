@@ -3,8 +3,8 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using DorroRel.Areas.CRM.Models;
-using DorroRel.Areas.CRM.Models.OrgActivityModel;
-using DorroRel.Repository.CRM.OrgActivities;
+using static DorroRel.Areas.CRM.Models.OrgActivityModel;
+using static DorroRel.Repository.CRM.OrgActivities;
 
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -185,14 +185,14 @@ namespace DorroRel.Areas.Admin.Controllers
         {
             // Flags, integers, strings and formatted texts share OrgFields and OrgFieldModel. Only
             // the FieldType filter passed to ListAllAsync separates them.
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Flag);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Flag);
 
             return View(viewModel);
         }
 
         public async Task<PartialViewResult> _FlagsList()
         {
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Flag);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Flag);
 
             return PartialView(viewModel);
         }
@@ -234,7 +234,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Flag);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Flag);
 
             return PartialView("_FlagsList", viewModel);
         }
@@ -243,14 +243,14 @@ namespace DorroRel.Areas.Admin.Controllers
         public async Task<ViewResult> Integers()
         {
             // The "Integers" pages list fields of type Number.
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Number);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Integer);
 
             return View(viewModel);
         }
 
         public async Task<PartialViewResult> _IntegersList()
         {
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Number);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Integer);
 
             return PartialView(viewModel);
         }
@@ -292,7 +292,7 @@ namespace DorroRel.Areas.Admin.Controllers
 
             // The same Number filter as the page must be used here, or the refreshed list would
             // show a different set of fields.
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Number);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Integer);
 
             return PartialView("_IntegersList", viewModel);
         }
@@ -300,14 +300,14 @@ namespace DorroRel.Areas.Admin.Controllers
         // ------------------------------------------------------------------------------
         public async Task<ViewResult> Strings()
         {
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Text);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.String);
 
             return View(viewModel);
         }
 
         public async Task<PartialViewResult> _StringsList()
         {
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Text);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.String);
 
             return PartialView(viewModel);
         }
@@ -347,7 +347,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Text);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.String);
 
             return PartialView("_StringsList", viewModel);
         }
@@ -356,14 +356,14 @@ namespace DorroRel.Areas.Admin.Controllers
         public async Task<ViewResult> Hugetexts()
         {
             // "Hugetexts" are the formatted text fields, as the save messages below describe them.
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Hugetext);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.HugeString);
 
             return View(viewModel);
         }
 
         public async Task<PartialViewResult> _HugetextsList()
         {
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Hugetext);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.HugeString);
 
             return PartialView(viewModel);
         }
@@ -405,7 +405,7 @@ namespace DorroRel.Areas.Admin.Controllers
 
             // The filter here matches the one used by Hugetexts and _HugetextsList, so the
             // returned partial shows the same set of fields.
-            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(Norvitor.Crm.Core.FieldType.Hugetext);
+            var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.HugeString);
 
             return PartialView("_HugetextsList", viewModel);
         }

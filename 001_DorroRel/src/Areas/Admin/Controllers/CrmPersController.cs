@@ -4,9 +4,9 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Authorization;
 using System.Threading.Tasks;
 
-using DorroRel.Areas.CRM.Models.PersActivityModel;
+using static DorroRel.Areas.CRM.Models.PersActivityModel;
 using DorroRel.Areas.CRM.Models; //PersFieldModel, PersSegmentModel
-using DorroRel.Repository.CRM.PersActivities;
+using static DorroRel.Repository.CRM.PersActivities;
 using DorroRel.Repository.CRM; //PersFields, PersSegments
 using DorroRel.Models;
 

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Authorization;
 using DorroRel;
 using DorroRel.Sql;
-using DorroRel.Sql.Columns;
 using DorroRel.Areas.Admin.ViewModels.Setup;
 using DorroRel.Security;
 using DorroRel.Services;

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Authorization;
-using DorroRel.ViewComponents;
 using DorroRel.Repository;
-using DorroRel.Areas.TimeSheet.Models.ActivityModel;
-using DorroRel.Repository.TimeSheet.Activities;
-using DorroRel.Areas.TimeSheet.Models.ProjectModel;
-using DorroRel.Repository.TimeSheet.Projects;
+using static DorroRel.Areas.TimeSheet.Models.ActivityModel;
+using static DorroRel.Repository.TimeSheet.Activities;
+using static DorroRel.Areas.TimeSheet.Models.ProjectModel;
+using static DorroRel.Repository.TimeSheet.Projects;
 using Norvitor.Utils;
 
 namespace DorroRel.Areas.Admin.Controllers

@@ -1,4 +1,4 @@
-using DorroRel.Areas.Archiving.Models.DocumentModel;
+using static DorroRel.Areas.Archiving.Models.DocumentModel;
 using DorroRel.Areas.Archiving.Normalization;
 using DorroRel.Areas.Archiving.ViewModels.Documents;
 using DorroRel.Repository.Archiving;

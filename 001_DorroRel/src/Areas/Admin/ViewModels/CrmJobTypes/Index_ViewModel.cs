@@ -1,4 +1,4 @@
-using DorroRel.Areas.CRM.Models.RelationOrgsPersModel;
+using static DorroRel.Areas.CRM.Models.RelationOrgsPersModel;
 using System.Collections.Generic;
 
 namespace DorroRel.Areas.Admin.ViewModels.CrmJobTypes

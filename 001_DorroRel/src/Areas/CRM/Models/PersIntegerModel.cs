@@ -1,0 +1,21 @@
+using System;
+
+namespace DorroRel.Areas.CRM.Models {
+    /// <summary>
+    /// Integer custom field value for a person.
+    /// </summary>
+    public class PersIntegerModel {
+        public long? ID { get; set; }
+        public int PersonID { get; set; }
+        public short FieldID { get; set; }
+        /// <summary>
+        /// Always Integer; it has no setter.
+        /// </summary>
+        public FieldType FieldType { get { return FieldType.Integer; } }
+        public string Category { get; set; }
+        public string Name { get; set; }
+        public int Value { get; set; }
+        public string UpdatedBy { get; set; }
+        public DateTime UpdatedOn { get; set; } = DateTime.Now;
+    }
+}

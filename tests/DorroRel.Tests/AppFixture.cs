@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using MySqlConnector;
+using Xunit;
+
+namespace DorroRel.Tests
+{
+    /// <summary>
+    /// The real program on MariaDB, with a database made afresh for this run by the Install job's own scripts.
+    /// </summary>
+    public class AppFixture : WebApplicationFactory<Program>, IAsyncLifetime
+    {
+        public const string ServerConnection = "Server=localhost;Port=3306;User ID=dorrorel;Password=dorrorel;AllowUserVariables=true";
+        public const string TestDatabase = "DorroRel_Tests";
+
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            builder.UseSetting("ConnectionStrings:DefaultConnection", ServerConnection + ";Database=" + TestDatabase);
+        }
+
+        public async Task InitializeAsync()
+        {
+            string appData = Path.Combine(App.PhysicalDirSourceRoot ?? ContentRoot(), "App_Data");
+            using (var connection = new MySqlConnection(ServerConnection))
+            {
+                await connection.OpenAsync();
+                // The databases the setup scripts create, beside the default one.
+                var databases = Directory.GetFiles(appData, "*.sql", SearchOption.AllDirectories)
+                    .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"CREATE DATABASE (?:IF NOT EXISTS )?`?(\w+)`?", RegexOptions.IgnoreCase).Select(m => m.Groups[1].Value))
+                    .Append(TestDatabase).Distinct();
+                foreach (string database in databases)
+                    await new MySqlCommand($"DROP DATABASE IF EXISTS `{database}`", connection).ExecuteNonQueryAsync();
+                await new MySqlCommand($"CREATE DATABASE `{TestDatabase}`", connection).ExecuteNonQueryAsync();
+            }
+
+            HttpClient client = CreateClient();
+            foreach (string folder in Directory.GetDirectories(appData, "Setup_*").OrderBy(d => d))
+                foreach (string script in Directory.GetFiles(folder, "*.sql").OrderBy(f => f))
+                    Assert.Equal("OK", await RunScriptAsync(client, Path.GetFileName(folder) + "/" + Path.GetFileName(script)));
+        }
+
+        private static string ContentRoot()
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "001_DorroRel"))) dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "001_DorroRel", "src");
+        }
+
+        public static async Task<string> RunScriptAsync(HttpClient client, string scriptFileName)
+        {
+            string token = await GetTokenAsync(client, "/Admin/Setup/Install");
+            var response = await client.PostAsync("/Admin/Setup/Install_RunScript", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["ScriptFileName"] = scriptFileName,
+                ["__RequestVerificationToken"] = token,
+            }));
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        /// <summary>
+        /// The antiforgery token of the page; the client keeps its cookie.
+        /// </summary>
+        public static async Task<string> GetTokenAsync(HttpClient client, string page)
+        {
+            string html = await client.GetStringAsync(page);
+            return Regex.Match(html, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        }
+
+        public async Task<object> ScalarAsync(string sql)
+        {
+            using (var connection = new MySqlConnection(ServerConnection + ";Database=" + TestDatabase))
+            {
+                await connection.OpenAsync();
+                return await new MySqlCommand(sql, connection).ExecuteScalarAsync();
+            }
+        }
+
+        Task IAsyncLifetime.DisposeAsync() => Task.CompletedTask;
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture> { }
+}
