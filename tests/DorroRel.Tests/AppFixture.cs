@@ -19,6 +19,18 @@ namespace DorroRel.Tests
     {
         public const string ServerConnection = "Server=localhost;Port=3306;User ID=dorrorel;Password=dorrorel;AllowUserVariables=true";
         public const string TestDatabase = "DorroRel_Tests";
+        public const string AdminPassword = "Admin-Pass1!";
+        public static readonly string AdminEmail = "admin-" + Guid.NewGuid().ToString("N") + "@dorrorel.example";
+        /// <summary>
+        /// Where .ci/run's SMTP server prints the messages it receives.
+        /// </summary>
+        public const string SmtpLog = "/tmp/dorrorel-smtp.log";
+
+        /// <summary>
+        /// Setup/AdminAccount's answers during the first run: to two passwords that differ, then to the right input.
+        /// </summary>
+        public string AdminAccountRefused, AdminAccountCreated;
+        private HttpClient _admin;
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
@@ -44,6 +56,56 @@ namespace DorroRel.Tests
             foreach (string folder in Directory.GetDirectories(appData, "Setup_*").OrderBy(d => d))
                 foreach (string script in Directory.GetFiles(folder, "*.sql").OrderBy(f => f))
                     Assert.Equal("OK", await RunScriptAsync(client, Path.GetFileName(folder) + "/" + Path.GetFileName(script)));
+
+            // The first run: the built-in administrator, with the reminder e-mail; Setup signs the client in.
+            _admin = CreateClient();
+            AdminAccountRefused = await PostFormAsync(_admin, "/Admin/Setup/AdminAccount", "/Admin/Setup/AdminAccount", new Dictionary<string, string>
+            {
+                ["EmailAddress"] = AdminEmail, ["Password"] = AdminPassword, ["PasswordConfirm"] = AdminPassword + "x",
+            });
+            AdminAccountCreated = await PostFormAsync(_admin, "/Admin/Setup/AdminAccount", "/Admin/Setup/AdminAccount", new Dictionary<string, string>
+            {
+                ["EmailAddress"] = AdminEmail, ["Password"] = AdminPassword, ["PasswordConfirm"] = AdminPassword, ["SendReminder"] = "true",
+            });
+        }
+
+        /// <summary>
+        /// A client signed in as the built-in administrator.
+        /// </summary>
+        public Task<HttpClient> AdminClientAsync() => Task.FromResult(_admin);
+
+        /// <summary>
+        /// A new client signed in through Account/Login; it does not follow redirects.
+        /// </summary>
+        public async Task<HttpClient> SignInAsync(string userName, string password)
+        {
+            HttpClient client = CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+            await PostFormAsync(client, "/Account/Login", "/Account/Login", new Dictionary<string, string> { ["UserName"] = userName, ["Password"] = password });
+            return client;
+        }
+
+        /// <summary>
+        /// Posts the fields with the antiforgery token of the form page; returns the page reached.
+        /// </summary>
+        public static async Task<string> PostFormAsync(HttpClient client, string formPage, string action, Dictionary<string, string> fields)
+        {
+            fields["__RequestVerificationToken"] = await GetTokenAsync(client, formPage);
+            var response = await client.PostAsync(action, new FormUrlEncodedContent(fields));
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        /// <summary>
+        /// The messages the SMTP server received for the address, waiting a few seconds for them.
+        /// </summary>
+        public static async Task<string> MailToAsync(string address)
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                string log = File.Exists(SmtpLog) ? File.ReadAllText(SmtpLog) : "";
+                if (log.Contains(address)) return log.Substring(log.IndexOf(address, StringComparison.Ordinal));
+                await Task.Delay(100);
+            }
+            return "";
         }
 
         private static string ContentRoot()

@@ -46,7 +46,7 @@ namespace DorroRel.Areas.Admin.Controllers
     {
       Norvitor.Utils.AppMessage msg = new Norvitor.Utils.AppMessage();
 
-      // Validates explicitly and reports each ModelState entry back in the message instead of
+      // Validates explicitly and reports each model error back in the message instead of
       // failing the request.
       if (TryValidateModel(DocumentCategory))
       {
@@ -65,7 +65,7 @@ namespace DorroRel.Areas.Admin.Controllers
       else
       {
         foreach (var error in ModelState)
-          msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+          foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
         ViewBag.AppMessage = msg.ToHtmlError();
       }
 

@@ -75,10 +75,10 @@ namespace DorroRel.Areas.Admin.Controllers
             }
             else
             {
-                // Each ModelState entry adds one line to the error message, keyed by the property
+                // Each model error adds one line to the error message, keyed by the property
                 // name it belongs to.
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
@@ -141,7 +141,7 @@ namespace DorroRel.Areas.Admin.Controllers
             else
             {
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
@@ -230,7 +230,7 @@ namespace DorroRel.Areas.Admin.Controllers
             else
             {
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
@@ -286,7 +286,7 @@ namespace DorroRel.Areas.Admin.Controllers
             else
             {
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
@@ -343,7 +343,7 @@ namespace DorroRel.Areas.Admin.Controllers
             else
             {
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
@@ -399,7 +399,7 @@ namespace DorroRel.Areas.Admin.Controllers
             else
             {
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 

@@ -96,7 +96,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 //Validation Errors
                 foreach (var error in ModelState)
                 {
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 }
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
@@ -162,7 +162,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 //Validation Errors
                 foreach (var error in ModelState)
                 {
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 }
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
@@ -249,7 +249,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 //Validation Errors
                 foreach (var error in ModelState)
                 {
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 }
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
@@ -306,7 +306,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 //Validation Errors
                 foreach (var error in ModelState)
                 {
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 }
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
@@ -362,7 +362,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 //Validation Errors
                 foreach (var error in ModelState)
                 {
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 }
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
@@ -420,7 +420,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 //Validation Errors
                 foreach (var error in ModelState)
                 {
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 }
                 ViewBag.AppMessage = msg.ToHtmlError();
             }

@@ -66,11 +66,9 @@ namespace DorroRel.Areas.Admin.Controllers
             }
             else
             {
-                // This loops over every ModelState entry, valid ones included, and error.Value is
-                // the entry object rather than its error text, so the message reflects that
-                // object's ToString output.
+                // Each error of an invalid ModelState entry adds one line with its message.
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage=msg.ToHtmlError();
             }
 
@@ -119,7 +117,7 @@ namespace DorroRel.Areas.Admin.Controllers
             else
             {
                 foreach (var error in ModelState)
-                    msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                    foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage=msg.ToHtmlError();
             }
 

@@ -55,8 +55,8 @@ namespace DorroRel.Areas.Billing.Controllers
             else
             {
                 AppMessage msg = new AppMessage();
-                // Every ModelState entry is appended, including keys that are valid.
-                foreach (var error in ModelState) msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                // Only the errors of invalid ModelState entries are listed.
+                foreach (var error in ModelState) foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 

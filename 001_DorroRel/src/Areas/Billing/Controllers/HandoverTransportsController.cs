@@ -53,9 +53,8 @@ namespace DorroRel.Areas.Billing.Controllers
             else
             {
                 AppMessage msg = new AppMessage();
-                // Loops over all ModelState entries, so fields that passed validation appear in
-                // the message too.
-                foreach (var error in ModelState) msg.AppendMessage($"Validation ({error.Key}): {error.Value}");
+                // Only the errors of invalid ModelState entries are listed.
+                foreach (var error in ModelState) foreach (var modelError in error.Value.Errors) msg.AppendMessage($"Validation ({error.Key}): {modelError.ErrorMessage}");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
