@@ -14,6 +14,47 @@ namespace DorroRel.Repository.CRM
     /// </summary>
     public static class RelationsOrgsPers {
         /// <summary>
+        /// The relations whose job (relation) type is this one, with the person and the
+        /// organisation, by person; an empty list, never null.
+        /// </summary>
+        public static async Task<List<RelationOrgsPersModel>> ListByJobTypeAsync(short jobTypeID) {
+            List<RelationOrgsPersModel> list = new List<RelationOrgsPersModel>();
+            RelationOrgsPersModel item;
+            using(Database db = new Database()) {
+                db.AddParam("@RelationTypeID",SqlDbType.SmallInt).Value = jobTypeID;
+                using(SqlDataReader rdrReader = await db.GetSqlDataReaderAsync("CRM.Orgs_Pers_Relations_Grid_2", true)) {
+                    while (await rdrReader.ReadAsync()) {
+                        item = new RelationOrgsPersModel();
+                        item.ID = (long) rdrReader["Relation_ID"];
+                        item.OrganizationID = (int) rdrReader["Organization_ID"];
+                        item.PersonID = (int) rdrReader["Person_ID"];
+                        if (rdrReader["Position_Title"] != DBNull.Value) item.PositionTitle = (string) rdrReader["Position_Title"];
+                        item.JobTypeID = (short) rdrReader["Relation_Type_ID"];
+                        item.JobTypeName = (string) rdrReader["Relation_Type_Name"];
+                        if (rdrReader["Relation_Type_Category"] != DBNull.Value) item.JobTypeCategory = (string) rdrReader["Relation_Type_Category"];
+                        item.PersFirstName = (string) rdrReader["Pers_First_Name"];
+                        item.PersLastName = (string) rdrReader["Pers_Last_Name"];
+                        if (rdrReader["Pers_Prefix"] != DBNull.Value) item.PersPrefix = (string) rdrReader["Pers_Prefix"];
+                        if (rdrReader["Pers_Suffix"] != DBNull.Value) item.PersSuffix = (string) rdrReader["Pers_Suffix"];
+                        if (rdrReader["Pers_Nicknames"] != DBNull.Value) item.PersNicknames = (string) rdrReader["Pers_Nicknames"];
+                        item.PersSegmentID = (byte) rdrReader["Pers_Segment_ID"];
+                        item.PersSegment = (string) rdrReader["Pers_Segment"];
+                        item.OrgName = (string) rdrReader["Org_Name"];
+                        if (rdrReader["Org_Prefix"] != DBNull.Value) item.OrgPrefix = (string) rdrReader["Org_Prefix"];
+                        if (rdrReader["Org_Suffix"] != DBNull.Value) item.OrgSuffix = (string) rdrReader["Org_Suffix"];
+                        if (rdrReader["Org_Altnames"] != DBNull.Value) item.OrgAltnames = (string) rdrReader["Org_Altnames"];
+                        item.OrgSegmentID = (byte) rdrReader["Org_Segment_ID"];
+                        item.OrgSegment = (string) rdrReader["Org_Segment"];
+                        item.UpdatedOn = (DateTime) rdrReader["Updated_On"];
+                        if (rdrReader["Updated_By"] != DBNull.Value) item.UpdatedBy = (string) rdrReader["Updated_By"];
+                        list.Add(item);
+                    }
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
         /// The relation (job) type lookup; keys are SmallInt and read back with a (short) cast.
         /// </summary>
         public static class RelationTypes {

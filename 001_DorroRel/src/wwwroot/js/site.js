@@ -10,3 +10,46 @@ $(document).on('click', '.run-script', function () {
         .done(function (text) { result.text(text).toggleClass('text-success', text === 'OK').toggleClass('text-danger', text !== 'OK'); })
         .fail(function (xhr) { result.text(xhr.status + ' ' + xhr.statusText).addClass('text-danger'); });
 });
+
+// Shared list pages: a list container (.crud-list) holds the list partial, and an edit dialog
+// holds a form (.crud-form, data-list naming the container). Rows link to the GET _XxxEdit JSON
+// (data-edit-url) or carry the record (data-edit-record), with the dialog in data-modal; delete
+// links carry data-delete-url. Every save and delete answer is the list partial, swapped in.
+function fillForm(form, record) {
+    form.find('[name]').not('[name="__RequestVerificationToken"], [data-fixed]').each(function () {
+        var input = $(this), value = null;
+        // Json() camel-cases the names (ID -> id), the inputs are PascalCase.
+        $.each(record || {}, function (key, val) { if (key.toLowerCase() === input.attr('name').toLowerCase()) value = val; });
+        if (input.is(':checkbox')) input.prop('checked', value === true);
+        else input.val(value === null ? '' : value);
+    });
+}
+
+$(document).on('click', '[data-edit-url], [data-edit-record]', function (e) {
+    e.preventDefault();
+    var link = $(this), modal = $(link.data('modal'));
+    var show = function (record) { fillForm(modal.find('form.crud-form'), record); modal.modal('show'); };
+    if (link.is('[data-edit-record]')) show(link.data('edit-record'));
+    else $.getJSON(link.data('edit-url')).done(show);
+});
+
+// "Add new" opens the dialog through data-toggle: it starts empty.
+$(document).on('show.bs.modal', '.modal', function (e) {
+    if (e.relatedTarget && $(e.relatedTarget).is('[data-toggle="modal"]')) fillForm($(this).find('form.crud-form'), null);
+});
+
+$(document).on('submit', 'form.crud-form', function (e) {
+    e.preventDefault();
+    var form = $(this);
+    $.post(form.attr('action'), form.serialize()).done(function (html) {
+        $(form.data('list')).html(html);
+        form.closest('.modal').modal('hide');
+    });
+});
+
+$(document).on('click', '[data-delete-url]', function (e) {
+    e.preventDefault();
+    var list = $(this).closest('.crud-list');
+    $.ajax({ url: $(this).data('delete-url'), type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } })
+        .done(function (html) { list.html(html); });
+});
