@@ -28,8 +28,8 @@ namespace DorroRel.Tests
 
             string mail = await AppFixture.MailToAsync(AppFixture.AdminEmail);
             Assert.Contains("Your administrator account", mail);
-            Assert.Contains("/Account/Login", mail);
-            Assert.Contains("/Account/ForgotPassword", mail);
+            Assert.Contains("href=\"http://localhost/Account/Login\"", mail);
+            Assert.Contains("href=\"http://localhost/Account/ForgotPassword\"", mail);
             Assert.DoesNotContain("{#", mail);
 
             HttpClient admin = await _app.AdminClientAsync();
@@ -113,8 +113,7 @@ namespace DorroRel.Tests
             Assert.Contains("If an account has this e-mail address", unknown);
             Assert.Equal(Answer(unknown), Answer(known));
 
-            // The message is quoted-printable.
-            string mail = (await AppFixture.MailToAsync(email)).Replace("=\n", "").Replace("=3D", "=");
+            string mail = await AppFixture.MailToAsync(email);
             string link = Regex.Match(mail, "href=\"http://localhost(/Account/ResetPassword[^\"]+)\"").Groups[1].Value;
             var query = System.Web.HttpUtility.ParseQueryString(new Uri("http://localhost" + link).Query);
             string page = await AppFixture.PostFormAsync(client, link, "/Account/ResetPassword", new Dictionary<string, string>

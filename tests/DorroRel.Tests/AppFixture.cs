@@ -95,14 +95,16 @@ namespace DorroRel.Tests
         }
 
         /// <summary>
-        /// The messages the SMTP server received for the address, waiting a few seconds for them.
+        /// The messages the SMTP server received that name the address, waiting a few seconds for them;
+        /// quoted-printable soft line breaks and equal signs are decoded.
         /// </summary>
         public static async Task<string> MailToAsync(string address)
         {
             for (int i = 0; i < 50; i++)
             {
                 string log = File.Exists(SmtpLog) ? File.ReadAllText(SmtpLog) : "";
-                if (log.Contains(address)) return log.Substring(log.IndexOf(address, StringComparison.Ordinal));
+                string messages = string.Concat(log.Split("END MESSAGE").Where(m => m.Contains(address)));
+                if (messages != "") return messages.Replace("=\n", "").Replace("=3D", "=");
                 await Task.Delay(100);
             }
             return "";

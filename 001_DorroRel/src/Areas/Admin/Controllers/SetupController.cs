@@ -263,9 +263,9 @@ namespace DorroRel.Areas.Admin.Controllers
                         personalizationStrings.Add("{# User Name #}", "Administrator");
                         personalizationStrings.Add("{# Password #}", HtmlEncoder.Default.Encode(viewModel.Password));
                         personalizationStrings.Add("{# eMail Address #}", viewModel.EmailAddress);
-                        personalizationStrings.Add("{# Account Profile URL #}", AppRootURL + Url.Action("Index", "Account"));
-                        personalizationStrings.Add("{# Forgotten Password URL #}", AppRootURL + Url.Action("ForgotPassword", "Account"));
-                        personalizationStrings.Add("{# Login URL #}", AppRootURL + Url.Action("Login", "Account"));
+                        personalizationStrings.Add("{# Account Profile URL #}", AppRootURL + Url.Action("Index", "Account", new { area = "" }));
+                        personalizationStrings.Add("{# Forgotten Password URL #}", AppRootURL + Url.Action("ForgotPassword", "Account", new { area = "" }));
+                        personalizationStrings.Add("{# Login URL #}", AppRootURL + Url.Action("Login", "Account", new { area = "" }));
 
                         reminderEmail.Personalize(personalizationStrings);
 
