@@ -19,90 +19,54 @@ namespace DorroRel.Repository.CRM
         /// now. True only when the procedure reports affected rows.
         /// </summary>
         public static bool SetAddressForHome(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
-            bool success = false;
-            using(Database db = new Database()) {
-                db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
-                db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
-                db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
-                db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
-                if (db.SaveRecord("CRM.Orgs_Site_Home_Upd",true) > 0) success = true;
-            }
-            return success;
+            return SetSite("CRM.Orgs_Site_Home_Upd", organizationID, orgSiteID, updatedBy, updatedOn);
         }
 
-        /// <summary>
-        /// Async twin of SetAddressForHome.
-        /// </summary>
-        public static async Task<bool> SetAddressForHomeAsync(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
-            bool success = false;
-            using(Database db = new Database()) {
-                db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
-                db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
-                db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
-                db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
-                if (await db.SaveRecordAsync("CRM.Orgs_Site_Home_Upd",true) > 0) success = true;
-            }
-            return success;
+        public static Task<bool> SetAddressForHomeAsync(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
+            return SetSiteAsync("CRM.Orgs_Site_Home_Upd", organizationID, orgSiteID, updatedBy, updatedOn);
         }
 
         /// <summary>
         /// Marks the site as the organisation's billing address, like SetAddressForHome.
         /// </summary>
         public static bool SetAddressForBill(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
-            bool success = false;
-            using(Database db = new Database()) {
-                db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
-                db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
-                db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
-                db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
-                if (db.SaveRecord("CRM.Orgs_Site_Bill_Upd",true) > 0) success = true;
-            }
-            return success;
+            return SetSite("CRM.Orgs_Site_Bill_Upd", organizationID, orgSiteID, updatedBy, updatedOn);
         }
 
-        /// <summary>
-        /// Async twin of SetAddressForBill.
-        /// </summary>
-        public static async Task<bool> SetAddressForBillAsync(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
-            bool success = false;
-            using(Database db = new Database()) {
-                db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
-                db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
-                db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
-                db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
-                if (await db.SaveRecordAsync("CRM.Orgs_Site_Bill_Upd",true) > 0) success = true;
-            }
-            return success;
+        public static Task<bool> SetAddressForBillAsync(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
+            return SetSiteAsync("CRM.Orgs_Site_Bill_Upd", organizationID, orgSiteID, updatedBy, updatedOn);
         }
 
         /// <summary>
         /// Marks the site as the organisation's shipping address, like SetAddressForHome.
         /// </summary>
         public static bool SetAddressForShip(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
-            bool success = false;
-            using(Database db = new Database()) {
-                db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
-                db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
-                db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
-                db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
-                if (db.SaveRecord("CRM.Orgs_Site_Ship_Upd",true) > 0) success = true;
-            }
-            return success;
+            return SetSite("CRM.Orgs_Site_Ship_Upd", organizationID, orgSiteID, updatedBy, updatedOn);
         }
 
-        /// <summary>
-        /// Async twin of SetAddressForShip.
-        /// </summary>
-        public static async Task<bool> SetAddressForShipAsync(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
-            bool success = false;
+        public static Task<bool> SetAddressForShipAsync(int organizationID, int orgSiteID, string updatedBy = null, DateTime? updatedOn = null) {
+            return SetSiteAsync("CRM.Orgs_Site_Ship_Upd", organizationID, orgSiteID, updatedBy, updatedOn);
+        }
+
+        private static void AddSiteParams(Database db, int organizationID, int orgSiteID, string updatedBy, DateTime? updatedOn) {
+            db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
+            db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
+            db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
+            db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
+        }
+
+        private static bool SetSite(string procedure, int organizationID, int orgSiteID, string updatedBy, DateTime? updatedOn) {
             using(Database db = new Database()) {
-                db.AddParam("@OrganizationID",SqlDbType.Int).Value = organizationID;
-                db.AddParam("@SiteID",SqlDbType.Int).Value = orgSiteID;
-                db.AddParam("@UpdatedOn",SqlDbType.SmallDateTime).Value = (updatedOn.HasValue ? updatedOn.Value : DateTime.Now);
-                db.AddParam("@UpdatedBy",SqlDbType.NVarChar,128).Value = updatedBy;
-                if (await db.SaveRecordAsync("CRM.Orgs_Site_Ship_Upd",true) > 0) success = true;
+                AddSiteParams(db, organizationID, orgSiteID, updatedBy, updatedOn);
+                return db.SaveRecord(procedure,true) > 0;
             }
-            return success;
+        }
+
+        private static async Task<bool> SetSiteAsync(string procedure, int organizationID, int orgSiteID, string updatedBy, DateTime? updatedOn) {
+            using(Database db = new Database()) {
+                AddSiteParams(db, organizationID, orgSiteID, updatedBy, updatedOn);
+                return await db.SaveRecordAsync(procedure,true) > 0;
+            }
         }
 
         /// <summary>
