@@ -70,6 +70,14 @@ namespace DorroRel.Tests
         }
 
         /// <summary>
+        /// The ID of the list row whose edit link shows the name.
+        /// </summary>
+        public static string IdOf(string list, string name)
+        {
+            return Regex.Match(list, "data-record=\"(\\d+)\"(?:(?!</tr>).)*>" + Regex.Escape(name) + "</a>", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        /// <summary>
         /// A client signed in as the built-in administrator.
         /// </summary>
         public Task<HttpClient> AdminClientAsync() => Task.FromResult(_admin);

@@ -17,14 +17,6 @@ namespace DorroRel.Tests
             _app = app;
         }
 
-        /// <summary>
-        /// The ID of the list row whose edit link shows the name.
-        /// </summary>
-        private static string IdOf(string list, string name)
-        {
-            return Regex.Match(list, "data-record=\"(\\d+)\"(?:(?!</tr>).)*>" + Regex.Escape(name) + "</a>", RegexOptions.Singleline).Groups[1].Value;
-        }
-
         private static async Task<string> DeleteAsync(HttpClient client, string page, string action)
         {
             var request = new HttpRequestMessage(HttpMethod.Delete, action);
@@ -58,13 +50,13 @@ namespace DorroRel.Tests
             if (fieldType != null) fields["FieldType"] = fieldType;
             string list = await AppFixture.PostFormAsync(client, page, action, fields);
             Assert.Contains("alert-success", list);
-            string id = IdOf(list, name);
+            string id = AppFixture.IdOf(list, name);
             Assert.NotEqual("", id);
 
             fields["ID"] = id;
             fields["Name"] = "Edited " + edit + fieldType;
             list = await AppFixture.PostFormAsync(client, page, action, fields);
-            Assert.Equal(id, IdOf(list, "Edited " + edit + fieldType));
+            Assert.Equal(id, AppFixture.IdOf(list, "Edited " + edit + fieldType));
             Assert.DoesNotContain(name, list);
 
             using JsonDocument record = JsonDocument.Parse(await client.GetStringAsync($"{action}?{idName}={id}"));
@@ -78,11 +70,11 @@ namespace DorroRel.Tests
             HttpClient client = await _app.AdminClientAsync();
             string page = await client.GetStringAsync("/Admin/CrmJobTypes");
             string list = await AppFixture.PostFormAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Edit", new Dictionary<string, string> { ["Name"] = "Fitter", ["Category"] = "Workshop" });
-            string id = IdOf(list, "Fitter");
+            string id = AppFixture.IdOf(list, "Fitter");
             Assert.NotEqual("", id);
 
             list = await AppFixture.PostFormAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Edit", new Dictionary<string, string> { ["ID"] = id, ["Name"] = "Welder", ["Category"] = "Workshop" });
-            Assert.Equal(id, IdOf(list, "Welder"));
+            Assert.Equal(id, AppFixture.IdOf(list, "Welder"));
             Assert.DoesNotContain("Fitter", list);
 
             // The dialog's category suggestions come from the categories cache.
@@ -101,13 +93,13 @@ namespace DorroRel.Tests
         {
             HttpClient client = await _app.AdminClientAsync();
             string page = $"/Admin/{admin}/Segments";
-            string held = IdOf(await AppFixture.PostFormAsync(client, page, $"/Admin/{admin}/_SegmentEdit", new Dictionary<string, string> { ["Name"] = "Held segment" }), "Held segment");
-            string empty = IdOf(await AppFixture.PostFormAsync(client, page, $"/Admin/{admin}/_SegmentEdit", new Dictionary<string, string> { ["Name"] = "Empty segment" }), "Empty segment");
+            string held = AppFixture.IdOf(await AppFixture.PostFormAsync(client, page, $"/Admin/{admin}/_SegmentEdit", new Dictionary<string, string> { ["Name"] = "Held segment" }), "Held segment");
+            string empty = AppFixture.IdOf(await AppFixture.PostFormAsync(client, page, $"/Admin/{admin}/_SegmentEdit", new Dictionary<string, string> { ["Name"] = "Empty segment" }), "Empty segment");
             await _app.ScalarAsync(string.Format(insert, held));
 
             string list = await DeleteAsync(client, page, $"/Admin/{admin}/_SegmentDelete?SegmentID={held}");
             Assert.Contains("could not be deleted", list);
-            Assert.Equal(held, IdOf(list, "Held segment"));
+            Assert.Equal(held, AppFixture.IdOf(list, "Held segment"));
             Assert.Contains($"href=\"{lookup}{held}\"", list);
             Assert.Contains(member, await client.GetStringAsync(lookup + held));
 
@@ -120,7 +112,7 @@ namespace DorroRel.Tests
         public async Task JobTypeInUseIsRefusedWithItsReport()
         {
             HttpClient client = await _app.AdminClientAsync();
-            string id = IdOf(await AppFixture.PostFormAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Edit", new Dictionary<string, string> { ["Name"] = "Foreman" }), "Foreman");
+            string id = AppFixture.IdOf(await AppFixture.PostFormAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Edit", new Dictionary<string, string> { ["Name"] = "Foreman" }), "Foreman");
             await _app.ScalarAsync($@"INSERT INTO CRM.Orgs_Segments (Segment_Name) VALUES ('Employers');
                 INSERT INTO CRM.Organizations (Segment_ID, Org_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Hiring Works', NOW());
                 SET @org = LAST_INSERT_ID();
@@ -130,7 +122,7 @@ namespace DorroRel.Tests
 
             string list = await DeleteAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Delete?RecordID=" + id);
             Assert.Contains("could not be deleted", list);
-            Assert.Equal(id, IdOf(list, "Foreman"));
+            Assert.Equal(id, AppFixture.IdOf(list, "Foreman"));
             string report = "/CRM/Reports/PersonsByJobType?JobType=" + id;
             Assert.Contains($"href=\"{report}\"", list);
             Assert.Contains("Jane Holder", await client.GetStringAsync(report));

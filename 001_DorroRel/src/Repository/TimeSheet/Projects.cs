@@ -1,10 +1,13 @@
 using DorroRel.Areas.TimeSheet.Models;
+using DorroRel.Areas.TimeSheet.ViewModels.Projects;
 using DorroRel.Sql;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
+using static Norvitor.Utils.SecurityHelper;
+using static DorroRel.Repository.CRM.Organizations;
 
 namespace DorroRel.Repository.TimeSheet
 {
@@ -13,6 +16,51 @@ namespace DorroRel.Repository.TimeSheet
     /// block, so no connection outlives a call.
     /// </summary>
     public static class Projects {
+        /// <summary>
+        /// The projects that meet every criterion of the search page, latest scheduled first; an
+        /// empty criterion does not filter. A * in a text is a wildcard; without an exact match the
+        /// title is searched anywhere in the title, and the other texts always are.
+        /// </summary>
+        public async static Task<List<ProjectModel>> SearchAsync(Search_ViewModel criteria) {
+            List<ProjectModel> list = new List<ProjectModel>();
+            ProjectModel project;
+            using(Database db = new Database()) {
+                db.AddParam("@Title",SqlDbType.NVarChar,256).Value = LikePattern(CleanupSqlSearchTextFilter(criteria.Title), !criteria.Exact);
+                db.AddParam("@Customer",SqlDbType.NVarChar,256).Value = LikePattern(CleanupSqlSearchTextFilter(criteria.Customer), true);
+                db.AddParam("@ScheduledAfter",SqlDbType.DateTime).Value = criteria.After;
+                db.AddParam("@ScheduledBefore",SqlDbType.DateTime).Value = criteria.Before;
+                // The colon-separated IDs go as the comma-separated list the procedure splits.
+                db.AddParam("@IDs",SqlDbType.VarChar,1024).Value = string.IsNullOrWhiteSpace(criteria.IDs) ? null : criteria.IDs.Replace(" ", "").Replace(':', ',');
+                db.AddParam("@ProjectManager",SqlDbType.NVarChar,128).Value = LikePattern(CleanupSqlSearchTextFilter(criteria.ProjectManager), true);
+                db.AddParam("@ContactDetails",SqlDbType.NVarChar,512).Value = LikePattern(CleanupSqlSearchTextFilter(criteria.ContactDetails), true);
+                db.AddParam("@CategoryID",SqlDbType.SmallInt).Value = criteria.Category;
+                db.AddParam("@Status",SqlDbType.TinyInt).Value = (byte?) criteria.Status;
+                using(SqlDataReader rdrReader = await db.GetSqlDataReaderAsync("TimeSheet.Projects_Search", true)) {
+                    while (await rdrReader.ReadAsync()) {
+                        project = new ProjectModel();
+                        project.ID = (int) rdrReader["Project_ID"];
+                        project.Title = (string) rdrReader["Project_Title"];
+                        if (rdrReader["Organization_ID"] != DBNull.Value) project.OrganizationID = (int) rdrReader["Organization_ID"];
+                        if (rdrReader["Person_ID"] != DBNull.Value) project.PersonID = (int) rdrReader["Person_ID"];
+                        if (rdrReader["Customer_Name"] != DBNull.Value) project.CustomerName = (string) rdrReader["Customer_Name"];
+                        if (rdrReader["End_Customer"] != DBNull.Value) project.EndCustomer = (string) rdrReader["End_Customer"];
+                        if (rdrReader["Category_ID"] != DBNull.Value) project.CategoryID = (short) rdrReader["Category_ID"];
+                        project.Status = (ProjectStatus) (byte) rdrReader["Project_Status"];
+                        project.ScheduledStart = (DateTime) rdrReader["Scheduled_Start"];
+                        project.ScheduledEnd = (DateTime) rdrReader["Scheduled_End"];
+                        if (rdrReader["Started_On"] != DBNull.Value) project.StartedOn = (DateTime) rdrReader["Started_On"];
+                        if (rdrReader["Ended_On"] != DBNull.Value) project.EndedOn = (DateTime) rdrReader["Ended_On"];
+                        if (rdrReader["Project_Manager"] != DBNull.Value) project.ProjectManager = (string) rdrReader["Project_Manager"];
+                        if (rdrReader["Contact_Details"] != DBNull.Value) project.ContactDetails = (string) rdrReader["Contact_Details"];
+                        project.UpdatedOn = (DateTime) rdrReader["Updated_On"];
+                        if (rdrReader["Updated_By"] != DBNull.Value) project.UpdatedBy = (string) rdrReader["Updated_By"];
+                        list.Add(project);
+                    }
+                }
+            }
+            return list;
+        }
+
         /// <summary>
         /// Project categories.
         /// </summary>
