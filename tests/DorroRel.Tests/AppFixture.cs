@@ -47,6 +47,8 @@ namespace DorroRel.Tests
                 var databases = Directory.GetFiles(appData, "*.sql", SearchOption.AllDirectories)
                     .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"CREATE DATABASE (?:IF NOT EXISTS )?`?(\w+)`?", RegexOptions.IgnoreCase).Select(m => m.Groups[1].Value))
                     .Append(TestDatabase).Distinct();
+                // Tables of one database may refer to another's.
+                await new MySqlCommand("SET FOREIGN_KEY_CHECKS = 0", connection).ExecuteNonQueryAsync();
                 foreach (string database in databases)
                     await new MySqlCommand($"DROP DATABASE IF EXISTS `{database}`", connection).ExecuteNonQueryAsync();
                 await new MySqlCommand($"CREATE DATABASE `{TestDatabase}`", connection).ExecuteNonQueryAsync();

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations;
 
 namespace DorroRel.Areas.Billing.Models {
     /// <summary>
@@ -7,6 +8,7 @@ namespace DorroRel.Areas.Billing.Models {
     /// </summary>
     public class HandoverTransportModel {
         public short? ID { get; set; }
+        [Required]
         public string Name { get; set; }
         public string Detail1 { get; set; }
         public string Detail2 { get; set; }
