@@ -59,7 +59,7 @@ CREATE TABLE IF NOT EXISTS Billing.Invoices (
     Invoice_Status_ID               tinyint unsigned NOT NULL DEFAULT 0,
     Organization_ID                 int NULL,
     Person_ID                       int NULL,
-    Customer_Name                   varchar(256) NULL,
+    Customer_Name                   varchar(256) NOT NULL,
     Customer_City                   varchar(64) NULL,
     Customer_Province               varchar(128) NULL,
     Customer_Address                varchar(128) NULL,
