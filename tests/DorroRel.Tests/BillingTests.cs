@@ -55,7 +55,7 @@ namespace DorroRel.Tests
             Assert.Contains($"name=\"{detail}\"", await client.GetStringAsync(edit));
 
             string list = await AppFixture.PostFormAsync(client, page, edit, new Dictionary<string, string> { ["ID"] = "", ["Name"] = "Ana Pop", [detail] = "AB 123" });
-            string id = Regex.Match(list, "data-record=\"(\\d+)\"(?:(?!</tr>).)*>Ana Pop</a>", RegexOptions.Singleline).Groups[1].Value;
+            string id = AppFixture.IdOf(list, "Ana Pop");
             Assert.NotEqual("", id);
             list = await AppFixture.PostFormAsync(client, page, edit, new Dictionary<string, string> { ["ID"] = id, ["Name"] = "Ana Popa", [detail] = "CD 456" });
             Assert.Matches($"(?s)data-record=\"{id}\"(?:(?!</tr>).)*>Ana Popa</a>\\s*</td>\\s*<td>CD 456</td>", list);
