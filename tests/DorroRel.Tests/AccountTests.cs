@@ -106,7 +106,7 @@ namespace DorroRel.Tests
         [Fact]
         public async Task ForgottenPasswordIsResetThroughTheMailedLink()
         {
-            (string name, string email) = await AddUserAsync("Reset-Pass1!", "Application Administrator");
+            (string name, string email) = await _app.AddUserAsync("Reset-Pass1!", "Application Administrator");
             HttpClient client = _app.CreateClient();
             string unknown = await AppFixture.PostFormAsync(client, "/Account/ForgotPassword", "/Account/ForgotPassword", new Dictionary<string, string> { ["Email"] = "nobody@dorrorel.example" });
             string known = await AppFixture.PostFormAsync(client, "/Account/ForgotPassword", "/Account/ForgotPassword", new Dictionary<string, string> { ["Email"] = email });
@@ -128,7 +128,7 @@ namespace DorroRel.Tests
         [Fact]
         public async Task AdministratorEditsRolesAndSetsPasswords()
         {
-            (string name, string email) = await AddUserAsync("First-Pass1!", "Application Administrator");
+            (string name, string email) = await _app.AddUserAsync("First-Pass1!", "Application Administrator");
             HttpClient admin = await _app.AdminClientAsync();
             string id = Regex.Match(await admin.GetStringAsync("/Admin/Users"), name + "</td>(?:.|\n)*?/Admin/Users/Edit/([^\"]+)\"").Groups[1].Value;
 
@@ -150,15 +150,5 @@ namespace DorroRel.Tests
 
         private static string Answer(string page) => Regex.Match(page, "<div class=\"alert(?:.|\n)*?</div>").Value;
 
-        private async Task<(string, string)> AddUserAsync(string password, string role)
-        {
-            string name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string email = name + "@dorrorel.example";
-            await AppFixture.PostFormAsync(await _app.AdminClientAsync(), "/Admin/Users/Add", "/Admin/Users/Add", new Dictionary<string, string>
-            {
-                ["UserAccount.UserName"] = name, ["UserAccount.Email"] = email, ["Password"] = password, ["PasswordConfirm"] = password, ["Roles"] = role,
-            });
-            return (name, email);
-        }
     }
 }

@@ -157,6 +157,37 @@ namespace DorroRel.Tests
             }
         }
 
+        /// <summary>
+        /// Runs the SQL and gives the key of the last row it inserted.
+        /// </summary>
+        public async Task<long> InsertAsync(string sql) => Convert.ToInt64(await ScalarAsync(sql + "; SELECT LAST_INSERT_ID();"));
+
+        /// <summary>
+        /// Sends DELETE with the page's antiforgery token, as the list pages' script does; the answer is the list.
+        /// </summary>
+        public static async Task<string> DeleteAsync(HttpClient client, string page, string action)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Delete, action);
+            request.Headers.Add("RequestVerificationToken", await GetTokenAsync(client, page));
+            var response = await client.SendAsync(request);
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        /// <summary>
+        /// A user in the role, added by the administrator through Admin/Users; gives the user name and e-mail.
+        /// </summary>
+        public async Task<(string, string)> AddUserAsync(string password, string role)
+        {
+            string name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string email = name + "@dorrorel.example";
+            await PostFormAsync(_admin, "/Admin/Users/Add", "/Admin/Users/Add", new Dictionary<string, string>
+            {
+                ["UserAccount.UserName"] = name, ["UserAccount.Email"] = email, ["Password"] = password, ["PasswordConfirm"] = password, ["Roles"] = role,
+            });
+            return (name, email);
+        }
+
         Task IAsyncLifetime.DisposeAsync() => Task.CompletedTask;
     }
 

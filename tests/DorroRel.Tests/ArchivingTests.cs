@@ -22,10 +22,9 @@ namespace DorroRel.Tests
             _app = app;
         }
 
-        private async Task<long> InsertAsync(string sql) => Convert.ToInt64(await _app.ScalarAsync(sql + "; SELECT LAST_INSERT_ID()"));
 
         private Task<long> AddDocumentAsync(string title, string categoryID = "NULL", string addedOn = "NOW()") =>
-            InsertAsync($"INSERT INTO Archiving.Documents (Title, Document_Date, Category_ID, Added_On, Updated_On) VALUES ('{title}', NOW(), {categoryID}, {addedOn}, NOW())");
+            _app.InsertAsync($"INSERT INTO Archiving.Documents (Title, Document_Date, Category_ID, Added_On, Updated_On) VALUES ('{title}', NOW(), {categoryID}, {addedOn}, NOW())");
 
         [Fact]
         public async Task AdminAddsAndEditsCategoriesAndAnEmptyNameIsAnswered()
@@ -60,7 +59,7 @@ namespace DorroRel.Tests
         [Fact]
         public async Task HomeListsTheLatestDocumentsNewestFirstWithTheirCategory()
         {
-            long category = await InsertAsync("INSERT INTO Archiving.Document_Categories (Category_Name, Sub_Category, Updated_On) VALUES ('Leases', 'Offices', NOW())");
+            long category = await _app.InsertAsync("INSERT INTO Archiving.Document_Categories (Category_Name, Sub_Category, Updated_On) VALUES ('Leases', 'Offices', NOW())");
             await AddDocumentAsync("Older lease", category.ToString(), "NOW() - INTERVAL 1 DAY");
             await AddDocumentAsync("Newer lease", category.ToString());
 

@@ -27,22 +27,15 @@ namespace DorroRel.Tests
 
         private async Task<HttpClient> AddFinanceUserAsync()
         {
-            string name = "billing" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            await AppFixture.PostFormAsync(await _app.AdminClientAsync(), "/Admin/Users/Add", "/Admin/Users/Add", new Dictionary<string, string>
-            {
-                ["UserAccount.UserName"] = name, ["UserAccount.Email"] = name + "@dorrorel.example", ["UserAccount.FirstName"] = "Bill",
-                ["Password"] = "Billing-Pass1!", ["PasswordConfirm"] = "Billing-Pass1!", ["Roles"] = "Finance User",
-            });
+            (string name, _) = await _app.AddUserAsync("Billing-Pass1!", "Finance User");
             return await _app.SignInAsync(name, "Billing-Pass1!");
         }
 
-        private async Task<int> NewCustomerAsync(string insert) => Convert.ToInt32(await _app.ScalarAsync(insert + " SELECT LAST_INSERT_ID();"));
+        private async Task<int> NewOrganizationAsync(string name) => (int)await _app.InsertAsync(
+            $"INSERT INTO CRM.Orgs_Segments (Segment_Name) VALUES ('Billing'); INSERT INTO CRM.Organizations (Segment_ID, Org_Name, Updated_On) VALUES (LAST_INSERT_ID(), '{name}', NOW())");
 
-        private Task<int> NewOrganizationAsync(string name) => NewCustomerAsync(
-            $"INSERT INTO CRM.Orgs_Segments (Segment_Name) VALUES ('Billing'); INSERT INTO CRM.Organizations (Segment_ID, Org_Name, Updated_On) VALUES (LAST_INSERT_ID(), '{name}', NOW());");
-
-        private Task<int> NewPersonAsync(string last) => NewCustomerAsync(
-            $"INSERT INTO CRM.Pers_Segments (Segment_Name) VALUES ('Billing'); INSERT INTO CRM.Persons (Segment_ID, First_Name, Last_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Billy', '{last}', NOW());");
+        private async Task<int> NewPersonAsync(string last) => (int)await _app.InsertAsync(
+            $"INSERT INTO CRM.Pers_Segments (Segment_Name) VALUES ('Billing'); INSERT INTO CRM.Persons (Segment_ID, First_Name, Last_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Billy', '{last}', NOW())");
 
         [Theory]
         [InlineData("HandoverDelegates", "ID1")]
@@ -66,9 +59,7 @@ namespace DorroRel.Tests
             Assert.Contains("alert-danger", list);
             Assert.Contains("Validation (Name): The Name field is required.", list);
 
-            var request = new HttpRequestMessage(HttpMethod.Delete, $"{page}/_Delete?RecordID={id}");
-            request.Headers.Add("RequestVerificationToken", await AppFixture.GetTokenAsync(client, page));
-            list = await (await client.SendAsync(request)).Content.ReadAsStringAsync();
+            list = await AppFixture.DeleteAsync(client, page, $"{page}/_Delete?RecordID={id}");
             Assert.DoesNotContain($"data-record=\"{id}\"", list);
             Assert.Equal(list, await client.GetStringAsync(page + "/_List"));
         }

@@ -17,15 +17,6 @@ namespace DorroRel.Tests
             _app = app;
         }
 
-        private static async Task<string> DeleteAsync(HttpClient client, string page, string action)
-        {
-            var request = new HttpRequestMessage(HttpMethod.Delete, action);
-            request.Headers.Add("RequestVerificationToken", await AppFixture.GetTokenAsync(client, page));
-            var response = await client.SendAsync(request);
-            response.EnsureSuccessStatusCode();
-            return await response.Content.ReadAsStringAsync();
-        }
-
         // Each page's dialog posts to its _XxxEdit; the answer is the page's own list, so a field saved
         // with the wrong FieldType would not be in it. The GET _XxxEdit JSON fills the dialog.
         [Theory]
@@ -80,7 +71,7 @@ namespace DorroRel.Tests
             // The dialog's category suggestions come from the categories cache.
             Assert.Contains("<datalist id=\"JobTypeCategories\">", page);
 
-            list = await DeleteAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Delete?RecordID=" + id);
+            list = await AppFixture.DeleteAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Delete?RecordID=" + id);
             Assert.DoesNotContain("Welder", list);
             Assert.DoesNotContain("alert", list);
         }
@@ -97,13 +88,13 @@ namespace DorroRel.Tests
             string empty = AppFixture.IdOf(await AppFixture.PostFormAsync(client, page, $"/Admin/{admin}/_SegmentEdit", new Dictionary<string, string> { ["Name"] = "Empty segment" }), "Empty segment");
             await _app.ScalarAsync(string.Format(insert, held));
 
-            string list = await DeleteAsync(client, page, $"/Admin/{admin}/_SegmentDelete?SegmentID={held}");
+            string list = await AppFixture.DeleteAsync(client, page, $"/Admin/{admin}/_SegmentDelete?SegmentID={held}");
             Assert.Contains("could not be deleted", list);
             Assert.Equal(held, AppFixture.IdOf(list, "Held segment"));
             Assert.Contains($"href=\"{lookup}{held}\"", list);
             Assert.Contains(member, await client.GetStringAsync(lookup + held));
 
-            list = await DeleteAsync(client, page, $"/Admin/{admin}/_SegmentDelete?SegmentID={empty}");
+            list = await AppFixture.DeleteAsync(client, page, $"/Admin/{admin}/_SegmentDelete?SegmentID={empty}");
             Assert.DoesNotContain("Empty segment", list);
             Assert.DoesNotContain("alert", list);
         }
@@ -120,7 +111,7 @@ namespace DorroRel.Tests
                 INSERT INTO CRM.Persons (Segment_ID, First_Name, Last_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Jane', 'Holder', NOW());
                 INSERT INTO CRM.Orgs_Pers_Relations (Organization_ID, Person_ID, Position_Title, Relation_Type_ID, Updated_On) VALUES (@org, LAST_INSERT_ID(), 'Shift lead', {id}, NOW());");
 
-            string list = await DeleteAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Delete?RecordID=" + id);
+            string list = await AppFixture.DeleteAsync(client, "/Admin/CrmJobTypes", "/Admin/CrmJobTypes/_Delete?RecordID=" + id);
             Assert.Contains("could not be deleted", list);
             Assert.Equal(id, AppFixture.IdOf(list, "Foreman"));
             string report = "/CRM/Reports/PersonsByJobType?JobType=" + id;

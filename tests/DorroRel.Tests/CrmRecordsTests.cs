@@ -34,27 +34,17 @@ namespace DorroRel.Tests
 
         private async Task<Seed> CreateSeedAsync()
         {
-            async Task<int> insert(string sql) => Convert.ToInt32(await _app.ScalarAsync(sql + "; SELECT LAST_INSERT_ID();"));
             string field(string table, string name, int type) => $"INSERT INTO CRM.{table} (Field_Category, Field_Name, Field_Comments, Field_Type_ID) VALUES ('Rec', '{name}', '{name} comment', {type})";
             return new Seed
             {
-                Person = await insert("INSERT INTO CRM.Pers_Segments (Segment_Name) VALUES ('Records'); INSERT INTO CRM.Persons (Segment_ID, First_Name, Last_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Rita', 'Records', NOW())"),
-                Org = await insert("INSERT INTO CRM.Orgs_Segments (Segment_Name) VALUES ('Records'); INSERT INTO CRM.Organizations (Segment_ID, Org_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Records Ltd', NOW())"),
-                PersString = (short)await insert(field("Pers_Field_Names", "Rec nickname", 4)),
-                PersFlag = (short)await insert(field("Pers_Field_Names", "Rec flag", 1)),
-                PersInteger = (short)await insert(field("Pers_Field_Names", "Rec children", 2)),
-                OrgInteger = (short)await insert(field("Orgs_Field_Names", "Rec employees", 2)),
-                OrgHugetext = (short)await insert(field("Orgs_Field_Names", "Rec history", 5)),
+                Person = (int)await _app.InsertAsync("INSERT INTO CRM.Pers_Segments (Segment_Name) VALUES ('Records'); INSERT INTO CRM.Persons (Segment_ID, First_Name, Last_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Rita', 'Records', NOW())"),
+                Org = (int)await _app.InsertAsync("INSERT INTO CRM.Orgs_Segments (Segment_Name) VALUES ('Records'); INSERT INTO CRM.Organizations (Segment_ID, Org_Name, Updated_On) VALUES (LAST_INSERT_ID(), 'Records Ltd', NOW())"),
+                PersString = (short)await _app.InsertAsync(field("Pers_Field_Names", "Rec nickname", 4)),
+                PersFlag = (short)await _app.InsertAsync(field("Pers_Field_Names", "Rec flag", 1)),
+                PersInteger = (short)await _app.InsertAsync(field("Pers_Field_Names", "Rec children", 2)),
+                OrgInteger = (short)await _app.InsertAsync(field("Orgs_Field_Names", "Rec employees", 2)),
+                OrgHugetext = (short)await _app.InsertAsync(field("Orgs_Field_Names", "Rec history", 5)),
             };
-        }
-
-        private static async Task<string> DeleteAsync(HttpClient client, string page, string action)
-        {
-            var request = new HttpRequestMessage(HttpMethod.Delete, action);
-            request.Headers.Add("RequestVerificationToken", await AppFixture.GetTokenAsync(client, page));
-            var response = await client.SendAsync(request);
-            response.EnsureSuccessStatusCode();
-            return await response.Content.ReadAsStringAsync();
         }
 
         [Fact]
@@ -178,7 +168,7 @@ namespace DorroRel.Tests
             Assert.Contains("alert-danger", list);
             Assert.Contains("Validation (", list);
 
-            list = await DeleteAsync(client, page, $"/CRM/{controller}/_Delete?{owner}&RecordID={id}");
+            list = await AppFixture.DeleteAsync(client, page, $"/CRM/{controller}/_Delete?{owner}&RecordID={id}");
             Assert.DoesNotContain(shown, list);
 
             string lookup = ofOrg ? "/CRM/Organizations/Lookup?NamePattern=Records" : "/CRM/Persons/Lookup?NamePattern=Records";
@@ -201,7 +191,7 @@ namespace DorroRel.Tests
             Assert.Contains("<p>Founded in <b>1901</b>.</p>", page);
 
             string id = Regex.Match(page, "data-record=\"(\\d+)\" data-type=\"" + seed.OrgHugetext).Groups[1].Value;
-            string list = await DeleteAsync(client, index, $"/CRM/OrgHugetexts/_Delete?OrganizationID={seed.Org}&RecordID={id}");
+            string list = await AppFixture.DeleteAsync(client, index, $"/CRM/OrgHugetexts/_Delete?OrganizationID={seed.Org}&RecordID={id}");
             Assert.DoesNotContain("Founded", list);
             Assert.Contains($"href=\"{edit}\"", list);
         }

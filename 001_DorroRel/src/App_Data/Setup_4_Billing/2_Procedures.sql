@@ -198,11 +198,14 @@ END
 GO
 
 -- Invoices: Total_Value is the items' sum with the invoice's VAT.
+CREATE OR REPLACE FUNCTION Billing.Invoice_Total_Value(InvoiceID int, VATPercentage decimal(5,2)) RETURNS decimal(18,4) READS SQL DATA
+    RETURN CAST(COALESCE((SELECT SUM(it.Quantity * it.Unit_Price) FROM Billing.Invoice_Items it WHERE it.Invoice_ID = InvoiceID), 0) * (100 + VATPercentage) / 100 AS decimal(18,4))
+GO
 CREATE OR REPLACE PROCEDURE Billing.Invoices_Sel(IN InvoiceID int)
 BEGIN
     SELECT i.Invoice_ID, i.Issue_Date, i.Due_Date, i.Accounting_ID, i.VAT_Percentage, i.Currency, i.Invoice_Type_ID, i.Invoice_Status_ID,
         i.Organization_ID, i.Person_ID, i.Customer_Name, i.Updated_On, i.Updated_By, i.Total_Payed,
-        CAST(COALESCE((SELECT SUM(it.Quantity * it.Unit_Price) FROM Billing.Invoice_Items it WHERE it.Invoice_ID = i.Invoice_ID), 0) * (100 + i.VAT_Percentage) / 100 AS decimal(18,4)) AS Total_Value
+        Billing.Invoice_Total_Value(i.Invoice_ID, i.VAT_Percentage) AS Total_Value
     FROM Billing.Invoices i
     WHERE i.Invoice_ID = InvoiceID;
 END
@@ -212,7 +215,7 @@ CREATE OR REPLACE PROCEDURE Billing.Invoices_Grid_Validated(IN Currency char(3))
 BEGIN
     SELECT i.Invoice_ID, i.Issue_Date, i.Due_Date, i.Accounting_ID, i.VAT_Percentage, i.Currency, i.Invoice_Type_ID, i.Invoice_Status_ID,
         i.Organization_ID, i.Person_ID, i.Customer_Name, i.Updated_On, i.Updated_By, i.Total_Payed,
-        CAST(COALESCE((SELECT SUM(it.Quantity * it.Unit_Price) FROM Billing.Invoice_Items it WHERE it.Invoice_ID = i.Invoice_ID), 0) * (100 + i.VAT_Percentage) / 100 AS decimal(18,4)) AS Total_Value
+        Billing.Invoice_Total_Value(i.Invoice_ID, i.VAT_Percentage) AS Total_Value
     FROM Billing.Invoices i
     WHERE i.Invoice_Status_ID = 1 AND (Currency IS NULL OR i.Currency = Currency)
     ORDER BY i.Issue_Date, i.Invoice_ID;

@@ -27,7 +27,6 @@ BEGIN
     ORDER BY p.Last_Name, p.First_Name;
 END
 GO
--- Total_Value is the sum of the invoice's items with the invoice's VAT.
 CREATE OR REPLACE PROCEDURE Archiving.Documents_To_Invoices_Grid_1(IN DocumentID bigint)
 BEGIN
     SELECT i.Invoice_ID, i.Issue_Date, i.Due_Date, i.Closing_Date, i.Accounting_ID, i.VAT_Percentage, i.Currency,
@@ -37,7 +36,7 @@ BEGIN
         i.Transport_Detail_1, i.Transport_Detail_2, i.Transport_Detail_3, i.Transport_Detail_4,
         i.Detail_1 AS Invoice_Detail_1, i.Detail_2 AS Invoice_Detail_2, i.Detail_3 AS Invoice_Detail_3, i.Detail_4 AS Invoice_Detail_4,
         i.Sales_Order_ID, i.Delivery_Document_ID, i.Related_Invoice_ID, i.Rendering_Layout, i.Updated_On, i.Updated_By,
-        CAST(COALESCE((SELECT SUM(it.Quantity * it.Unit_Price) FROM Billing.Invoice_Items it WHERE it.Invoice_ID = i.Invoice_ID), 0) * (100 + i.VAT_Percentage) / 100 AS decimal(18,4)) AS Total_Value,
+        Billing.Invoice_Total_Value(i.Invoice_ID, i.VAT_Percentage) AS Total_Value,
         i.Total_Payed
     FROM Archiving.Documents_To_Invoices l
     JOIN Billing.Invoices i ON i.Invoice_ID = l.Invoice_ID

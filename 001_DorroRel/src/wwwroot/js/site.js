@@ -47,18 +47,12 @@ $(document).on('submit', 'form.crud-form', function (e) {
     });
 });
 
-$(document).on('click', '[data-delete-url]', function (e) {
+// Delete links carry data-delete-url; hand-compiled lists carry a bare × in the last cell of each
+// row instead, whose URL is the list container's data-delete-base followed by the row's data-record.
+$(document).on('click', '[data-delete-url], .crud-list[data-delete-base] tr[data-record] > td:last-child > a', function (e) {
     e.preventDefault();
-    var list = $(this).closest('.crud-list');
-    $.ajax({ url: $(this).data('delete-url'), type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } })
-        .done(function (html) { list.html(html); });
-});
-
-// Hand-compiled lists carry a bare × in the last cell of each row: its delete URL is the list
-// container's data-delete-base followed by the row's data-record.
-$(document).on('click', '.crud-list[data-delete-base] tr[data-record] > td:last-child > a', function (e) {
-    e.preventDefault();
-    var list = $(this).closest('.crud-list');
-    $.ajax({ url: list.data('delete-base') + $(this).closest('tr').data('record'), type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } })
+    var link = $(this), list = link.closest('.crud-list');
+    var url = link.is('[data-delete-url]') ? link.data('delete-url') : list.data('delete-base') + link.closest('tr').data('record');
+    $.ajax({ url: url, type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } })
         .done(function (html) { list.html(html); });
 });
