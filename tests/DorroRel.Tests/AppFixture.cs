@@ -32,7 +32,9 @@ namespace DorroRel.Tests
         public string AdminAccountRefused, AdminAccountCreated;
         private HttpClient _admin;
 
-        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        protected override void ConfigureWebHost(IWebHostBuilder builder) => UseTestDatabase(builder);
+
+        public static void UseTestDatabase(IWebHostBuilder builder)
         {
             builder.UseSetting("ConnectionStrings:DefaultConnection", ServerConnection + ";Database=" + TestDatabase);
         }
@@ -186,6 +188,27 @@ namespace DorroRel.Tests
                 ["UserAccount.UserName"] = name, ["UserAccount.Email"] = email, ["Password"] = password, ["PasswordConfirm"] = password, ["Roles"] = role,
             });
             return (name, email);
+        }
+
+        /// <summary>
+        /// Writes the files, each holding its own name, into the document's folder; gives the folder.
+        /// </summary>
+        public static string AddDocumentFiles(long document, params string[] files)
+        {
+            string folder = Path.Combine(App.PhysicalDirSourceRoot, App.Settings["Archiving.Documents-Folder"], document.ToString());
+            Directory.CreateDirectory(folder);
+            foreach (string file in files)
+                File.WriteAllText(Path.Combine(folder, file), file);
+            return folder;
+        }
+
+        /// <summary>
+        /// Removes a document's folder, and the documents folder once it is empty.
+        /// </summary>
+        public static void RemoveDocumentFolder(string folder)
+        {
+            Directory.Delete(folder, true);
+            if (!Directory.EnumerateFileSystemEntries(Path.GetDirectoryName(folder)).Any()) Directory.Delete(Path.GetDirectoryName(folder));
         }
 
         Task IAsyncLifetime.DisposeAsync() => Task.CompletedTask;

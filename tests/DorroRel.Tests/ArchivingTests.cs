@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text.Json;
 using System.Text.RegularExpressions;
@@ -73,12 +74,9 @@ namespace DorroRel.Tests
         public async Task LinkDocumentsListsTheFilesOfOneDocumentWithTheirIcons()
         {
             long document = await AddDocumentAsync("Scanned deed");
-            string folder = Path.Combine(App.PhysicalDirSourceRoot, App.Settings["Archiving.Documents-Folder"], document.ToString());
-            Directory.CreateDirectory(folder);
+            string folder = AppFixture.AddDocumentFiles(document, "deed.PDF", "page%201.jpg", "notes.unknown");
             try
             {
-                foreach (string file in new[] { "deed.PDF", "page%201.jpg", "notes.unknown" })
-                    File.WriteAllText(Path.Combine(folder, file), "");
                 string page = await _app.CreateClient().GetStringAsync("/Archiving/DocLinks/LinkDocuments?DocumentID=" + document);
                 Assert.Contains("<tr data-id=\"deed.PDF\">\n                <td><i class=\"fa fa-file-pdf-o\"></i></td>", page);
                 Assert.Contains("<tr data-id=\"page%25201.jpg\">\n                <td><i class=\"fa fa-file-image-o\"></i></td>\n                <td><a>page 1.jpg</a>", page);
@@ -87,10 +85,45 @@ namespace DorroRel.Tests
             }
             finally
             {
-                Directory.Delete(folder, true);
-                if (!Directory.EnumerateFileSystemEntries(Path.GetDirectoryName(folder)).Any()) Directory.Delete(Path.GetDirectoryName(folder));
+                AppFixture.RemoveDocumentFolder(folder);
             }
             Assert.Contains("files found: <b>0</b>", await _app.CreateClient().GetStringAsync("/Archiving/DocLinks/LinkDocuments?DocumentID=" + document));
+        }
+
+        [Fact]
+        public async Task DocumentFileIsDownloadedRenamedOnlyWithinItsFolderAndDeleted()
+        {
+            long document = await AddDocumentAsync("Renamed deed");
+            string folder = AppFixture.AddDocumentFiles(document, "deed.pdf", "notes.txt");
+            try
+            {
+                HttpClient client = _app.CreateClient();
+                string page = "/Archiving/DocLinks/LinkDocuments?DocumentID=" + document, file = $"?DocumentID={document}&FileName=";
+                var download = await client.GetAsync("/Archiving/DocLinks/DocumentFile" + file + "deed.pdf");
+                Assert.Equal("deed.pdf", await download.Content.ReadAsStringAsync());
+                Assert.Equal("deed.pdf", download.Content.Headers.ContentDisposition.FileName);
+                Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/Archiving/DocLinks/DocumentFile" + file + "gone.pdf")).StatusCode);
+
+                // A name that is empty, taken, or outside the folder is answered, and the file keeps its name.
+                foreach (var (name, message) in new[] { (" ", "Enter the new name"), ("notes.txt", "already has a file named notes.txt"), ("../deed.pdf", "must stay in the document"), ("sub/deed.pdf", "must stay in the document") })
+                {
+                    string refused = await AppFixture.PostFormAsync(client, page, "/Archiving/DocLinks/RenameFile" + file + "deed.pdf", new Dictionary<string, string> { ["NewFileName"] = name });
+                    Assert.Contains(message, refused);
+                    Assert.Contains("<a>deed.pdf</a>", refused);
+                }
+                string list = await AppFixture.PostFormAsync(client, page, "/Archiving/DocLinks/RenameFile" + file + "deed.pdf", new Dictionary<string, string> { ["NewFileName"] = "signed.pdf" });
+                Assert.DoesNotContain("alert", list);
+                Assert.Contains("<a>signed.pdf</a>", list);
+                Assert.DoesNotContain("<a>deed.pdf</a>", list);
+
+                list = await AppFixture.DeleteAsync(client, page, "/Archiving/DocLinks/DeleteFile" + file + "notes.txt");
+                Assert.Contains("files found: <b>1</b>", list);
+                Assert.Equal(new[] { "signed.pdf" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+            }
+            finally
+            {
+                AppFixture.RemoveDocumentFolder(folder);
+            }
         }
 
         /// <summary>

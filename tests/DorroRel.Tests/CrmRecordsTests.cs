@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -191,6 +192,8 @@ namespace DorroRel.Tests
             Assert.Contains("<p>Founded in <b>1901</b>.</p>", page);
 
             string id = Regex.Match(page, "data-record=\"(\\d+)\" data-type=\"" + seed.OrgHugetext).Groups[1].Value;
+            // The pencil's Edit finds the text among its own organisation's only.
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"/CRM/OrgHugetexts/Edit?OrganizationID={seed.Org + 100000}&RecordID={id}")).StatusCode);
             string list = await AppFixture.DeleteAsync(client, index, $"/CRM/OrgHugetexts/_Delete?OrganizationID={seed.Org}&RecordID={id}");
             Assert.DoesNotContain("Founded", list);
             Assert.Contains($"href=\"{edit}\"", list);

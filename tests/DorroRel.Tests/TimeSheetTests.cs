@@ -6,6 +6,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc.Testing;
+using MiniExcelLibs;
 using Xunit;
 
 namespace DorroRel.Tests
@@ -114,6 +115,26 @@ namespace DorroRel.Tests
 
             var anonymous = await _app.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false }).GetAsync("/TimeSheet/Projects/Search");
             Assert.Equal(HttpStatusCode.Redirect, anonymous.StatusCode);
+        }
+
+        [Fact]
+        public async Task QueryStringCriteriaShowTheResultAndExportItsProjectsOnly()
+        {
+            await _app.ScalarAsync(@"INSERT INTO TimeSheet.Projects (Project_Title, Project_Status, Scheduled_Start, Scheduled_End, Updated_On) VALUES
+                ('Canal lock', 1, '2032-01-01', '2032-02-01', NOW()), ('Canal bridge', 3, '2032-03-01', '2032-04-01', NOW()), ('Tunnel', 1, '2032-01-01', '2032-02-01', NOW())");
+            HttpClient client = await _app.AdminClientAsync();
+            string page = await client.GetStringAsync("/TimeSheet/Projects/Search?Title=canal&Exact=false");
+            Assert.Equal("Canal bridge|Canal lock", string.Join("|", Regex.Matches(page, "<td><a>(.*?)</a></td>").Select(m => m.Groups[1].Value)));
+
+            var export = await client.GetAsync("/TimeSheet/Projects/Export?Title=canal&Exact=false");
+            Assert.Equal("Projects.xlsx", export.Content.Headers.ContentDisposition.FileName);
+            var rows = MiniExcel.Query(await export.Content.ReadAsStreamAsync()).Cast<IDictionary<string, object>>().Select(row => string.Join(";", row.Values));
+            Assert.Equal(new[] { "Project name;Customer;Time-frame;Status", "Canal bridge;;2032-03-01 to 2032-04-01;Completed", "Canal lock;;2032-01-01 to 2032-02-01;InProgress" }, rows);
+
+            // Criteria that do not bind are listed by the search page, and nothing is exported.
+            page = await client.GetStringAsync("/TimeSheet/Projects/Export?After=soon");
+            Assert.Contains("The value &#x27;soon&#x27; is not valid for Scheduled after.", page);
+            Assert.DoesNotContain("records found", page);
         }
     }
 }

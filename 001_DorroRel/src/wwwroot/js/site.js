@@ -21,6 +21,8 @@ function fillForm(form, record) {
         // Json() camel-cases the names (ID -> id), the inputs are PascalCase.
         $.each(record || {}, function (key, val) { if (key.toLowerCase() === input.attr('name').toLowerCase()) value = val; });
         if (input.is(':checkbox')) input.prop('checked', value === true);
+        // A new record's lists start at their first item, as the browser shows them.
+        else if (input.is('select') && !record) input.prop('selectedIndex', 0);
         else input.val(value === null ? '' : value);
     });
 }
@@ -55,4 +57,24 @@ $(document).on('click', '[data-delete-url], .crud-list[data-delete-base] tr[data
     var url = link.is('[data-delete-url]') ? link.data('delete-url') : list.data('delete-base') + link.closest('tr').data('record');
     $.ajax({ url: url, type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } })
         .done(function (html) { list.html(html); });
+});
+
+// A pencil in a row of a list container with data-edit-base opens the edit page of the row's record.
+$(document).on('click', '.crud-list[data-edit-base] tr[data-record] .fa-pencil', function () {
+    location.href = $(this).closest('.crud-list').data('edit-base') + $(this).closest('tr').data('record');
+});
+
+// The files of a document (Archiving/DocLinks/LinkDocuments, whose query string names the document):
+// each row's data-id is the file name, URL-encoded. The name opens the file; Rename and Delete
+// answer with the list, shown in the table's place.
+$(document).on('click', 'tr[data-id]:has(a[title="Rename"]) a', function () {
+    var link = $(this), id = link.closest('tr').attr('data-id'), list = link.closest('table').parent();
+    var url = function (action) { return action + location.search + '&FileName=' + id; };
+    var name = decodeURIComponent(id.replace(/\+/g, ' '));
+    if (link.is('[title="Rename"]')) {
+        var newName = prompt('New name of ' + name, name);
+        if (newName !== null) $.post(url('RenameFile'), { NewFileName: newName, __RequestVerificationToken: antiForgeryToken() }).done(function (html) { list.html(html); });
+    } else if (link.is('[title="Delete"]')) {
+        if (confirm('Delete ' + name + '?')) $.ajax({ url: url('DeleteFile'), type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } }).done(function (html) { list.html(html); });
+    } else location.href = url('DocumentFile');
 });

@@ -14,14 +14,14 @@ namespace DorroRel.Areas.Billing.Controllers
     {
         /// <summary>
         /// The validated invoices in one currency (all when none is given) with the sum due,
-        /// labelled with that currency; rendered in the layout.
+        /// labelled with that currency; rendered in the layout, where an invoice shows its items.
         /// </summary>
         public async Task<ViewResult> Validated(string Currency)
         {
             ViewData["Title"] = "Validated invoices";
             ViewBag.Currency = Currency;
             var viewModel = await Invoices.ListValidatedAsync(Currency);
-            return View("_Validated", viewModel);
+            return View("Validated", viewModel);
         }
     }
 }

@@ -29,11 +29,17 @@ namespace DorroRel.Areas.CRM.Controllers
             return PartialView("_Index", viewModel);
         }
 
+        /// <summary>
+        /// A new text, or with a RecordID the organisation's text to change; 404 when it has none by that ID.
+        /// </summary>
         [HttpGet]
-        public ViewResult Edit(int OrganizationID)
+        public async Task<ActionResult> Edit(int OrganizationID, long? RecordID)
         {
+            OrgHugetextModel orgHugetext = new OrgHugetextModel { OrganizationID = OrganizationID };
+            if (RecordID.HasValue) orgHugetext = (await OrgHugetexts.ListAsync(OrganizationID)).Find(record => record.ID == RecordID);
+            if (orgHugetext == null) return NotFound();
             ViewBag.FieldNames = OrgFields.List(FieldType.HugeString);
-            return View("Edit", new OrgHugetextModel { OrganizationID = OrganizationID });
+            return View("Edit", orgHugetext);
         }
 
         /// <summary>
