@@ -63,9 +63,13 @@ namespace DorroRel.Tests
         private static async Task<(string Titles, string Page)> SearchAsync(HttpClient client, Dictionary<string, string> criteria)
         {
             string page = await AppFixture.PostFormAsync(client, "/TimeSheet/Projects/Search", "/TimeSheet/Projects/Search", criteria);
-            string titles = string.Join("|", Regex.Matches(page, "<td><a>(.*?)</a></td>").Select(m => m.Groups[1].Value));
-            return (titles, page);
+            return (TitlesOf(page), page);
         }
+
+        /// <summary>
+        /// The titles of the projects the page lists, in order.
+        /// </summary>
+        private static string TitlesOf(string page) => string.Join("|", Regex.Matches(page, "<td><a>(.*?)</a></td>").Select(m => m.Groups[1].Value));
 
         [Fact]
         public async Task ProjectSearchFindsTheProjectsThatMeetTheCriteria()
@@ -124,7 +128,7 @@ namespace DorroRel.Tests
                 ('Canal lock', 1, '2032-01-01', '2032-02-01', NOW()), ('Canal bridge', 3, '2032-03-01', '2032-04-01', NOW()), ('Tunnel', 1, '2032-01-01', '2032-02-01', NOW())");
             HttpClient client = await _app.AdminClientAsync();
             string page = await client.GetStringAsync("/TimeSheet/Projects/Search?Title=canal&Exact=false");
-            Assert.Equal("Canal bridge|Canal lock", string.Join("|", Regex.Matches(page, "<td><a>(.*?)</a></td>").Select(m => m.Groups[1].Value)));
+            Assert.Equal("Canal bridge|Canal lock", TitlesOf(page));
 
             var export = await client.GetAsync("/TimeSheet/Projects/Export?Title=canal&Exact=false");
             Assert.Equal("Projects.xlsx", export.Content.Headers.ContentDisposition.FileName);

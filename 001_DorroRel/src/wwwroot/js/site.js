@@ -70,11 +70,11 @@ $(document).on('click', '.crud-list[data-edit-base] tr[data-record] .fa-pencil',
 $(document).on('click', 'tr[data-id]:has(a[title="Rename"]) a', function () {
     var link = $(this), id = link.closest('tr').attr('data-id'), list = link.closest('table').parent();
     var url = function (action) { return action + location.search + '&FileName=' + id; };
-    var name = decodeURIComponent(id.replace(/\+/g, ' '));
+    var name = decodeURIComponent(id.replace(/\+/g, ' ')), show = function (html) { list.html(html); };
     if (link.is('[title="Rename"]')) {
         var newName = prompt('New name of ' + name, name);
-        if (newName !== null) $.post(url('RenameFile'), { NewFileName: newName, __RequestVerificationToken: antiForgeryToken() }).done(function (html) { list.html(html); });
+        if (newName !== null) $.post(url('RenameFile'), { NewFileName: newName, __RequestVerificationToken: antiForgeryToken() }).done(show);
     } else if (link.is('[title="Delete"]')) {
-        if (confirm('Delete ' + name + '?')) $.ajax({ url: url('DeleteFile'), type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } }).done(function (html) { list.html(html); });
+        if (confirm('Delete ' + name + '?')) $.ajax({ url: url('DeleteFile'), type: 'DELETE', headers: { RequestVerificationToken: antiForgeryToken() } }).done(show);
     } else location.href = url('DocumentFile');
 });

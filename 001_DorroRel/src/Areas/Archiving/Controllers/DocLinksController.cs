@@ -24,7 +24,7 @@ namespace DorroRel.Areas.Archiving.Controllers
     /// </summary>
     public ActionResult DocumentFile(long DocumentID, string FileName)
     {
-      string path = Path.Combine(DocumentFolder(DocumentID), Path.GetFileName(FileName ?? ""));
+      string path = DocumentFilePath(DocumentID, FileName);
       if (!System.IO.File.Exists(path)) return NotFound();
       return PhysicalFile(path, "application/octet-stream", Path.GetFileName(path));
     }
@@ -38,7 +38,7 @@ namespace DorroRel.Areas.Archiving.Controllers
     public PartialViewResult RenameFile(long DocumentID, string FileName, string NewFileName)
     {
       string folder = Path.GetFullPath(DocumentFolder(DocumentID));
-      string from = Path.Combine(folder, Path.GetFileName(FileName ?? ""));
+      string from = DocumentFilePath(DocumentID, FileName);
       string to = string.IsNullOrWhiteSpace(NewFileName) ? null : Path.GetFullPath(Path.Combine(folder, NewFileName));
       AppMessage msg = new AppMessage();
       if (to == null) msg.AppendMessage("Enter the new name of the file.");
@@ -57,7 +57,7 @@ namespace DorroRel.Areas.Archiving.Controllers
     [ValidateAntiForgeryToken]
     public PartialViewResult DeleteFile(long DocumentID, string FileName)
     {
-      string path = Path.Combine(DocumentFolder(DocumentID), Path.GetFileName(FileName ?? ""));
+      string path = DocumentFilePath(DocumentID, FileName);
       if (System.IO.File.Exists(path)) System.IO.File.Delete(path);
       return PartialView("LinkDocuments", ListFiles(DocumentID));
     }
@@ -65,6 +65,14 @@ namespace DorroRel.Areas.Archiving.Controllers
     private static string DocumentFolder(long DocumentID)
     {
       return Path.Combine(App.PhysicalDirSourceRoot, App.Settings["Archiving.Documents-Folder"], DocumentID.ToString());
+    }
+
+    /// <summary>
+    /// The named file in the document's folder: any folder part of the name is dropped.
+    /// </summary>
+    private static string DocumentFilePath(long DocumentID, string FileName)
+    {
+      return Path.Combine(DocumentFolder(DocumentID), Path.GetFileName(FileName ?? ""));
     }
 
     private static Index_ViewModel ListFiles(long DocumentID)
