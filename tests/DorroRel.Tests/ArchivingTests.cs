@@ -55,6 +55,11 @@ namespace DorroRel.Tests
                 Assert.DoesNotContain("Nameless", list);
             }
             Assert.Contains(">Contracts</a>", list);
+
+            // An invalid entry is reported with its own message, and the valid ones are not listed.
+            list = await AppFixture.PostFormAsync(client, page, edit, new Dictionary<string, string> { ["ID"] = "x", ["Name"] = "Invalid" });
+            Assert.Contains("Validation (ID): The value &#39;x&#39; is not valid for ID.", list);
+            Assert.DoesNotContain("Validation (Name)", list);
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace DorroRel.Tests
         // with the wrong FieldType would not be in it. The GET _XxxEdit JSON fills the dialog.
         [Theory]
         [InlineData("/Admin/CrmOrgs/ActivityTypes", "_ActivityTypeEdit", "ActivityTypeID", null)]
+        [InlineData("/Admin/CrmPers/ActivityTypes", "_ActivityTypeEdit", "ActivityTypeID", null)]
         [InlineData("/Admin/CrmPers/Segments", "_SegmentEdit", "SegmentID", null)]
         [InlineData("/Admin/CrmOrgs/Flags", "_FlagEdit", "FieldID", "1")]
         [InlineData("/Admin/CrmOrgs/Integers", "_IntegerEdit", "FieldID", "2")]
@@ -53,6 +54,12 @@ namespace DorroRel.Tests
             using JsonDocument record = JsonDocument.Parse(await client.GetStringAsync($"{action}?{idName}={id}"));
             Assert.Equal(id, record.RootElement.GetProperty("id").ToString());
             Assert.Equal("Edited " + edit + fieldType, record.RootElement.GetProperty("name").GetString());
+
+            // An invalid entry is reported with its own message, and the valid ones are not listed.
+            fields["ID"] = "x";
+            list = await AppFixture.PostFormAsync(client, page, action, fields);
+            Assert.Contains("Validation (ID): The value &#39;x&#39; is not valid for ID.", list);
+            Assert.DoesNotContain("Validation (Name)", list);
         }
 
         [Fact]

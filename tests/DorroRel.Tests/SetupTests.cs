@@ -21,11 +21,16 @@ namespace DorroRel.Tests
             string page = await client.GetStringAsync("/Admin/Setup/Install");
             Assert.Contains("Setup_1_Admin/1_Accounts.sql", page);
 
-            // The fixture ran every script once; a script run again reaches the database and reports its error.
+            // The fixture ran every script once, before the administrator account existed. Now an anonymous
+            // visitor is refused; an administrator's run reaches the database and reports its error.
+            const string tokensTables = "SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = DATABASE() AND table_name = 'AspNetUserTokens'";
             await _app.ScalarAsync("DROP TABLE AspNetUserTokens");
-            string result = await AppFixture.RunScriptAsync(client, "Setup_1_Admin/1_Accounts.sql");
+            Assert.Equal("Only an application administrator can run the setup scripts once the administrator account exists.",
+                await AppFixture.RunScriptAsync(client, "Setup_1_Admin/1_Accounts.sql"));
+            Assert.Equal(0L, await _app.ScalarAsync(tokensTables));
+            string result = await AppFixture.RunScriptAsync(await _app.AdminClientAsync(), "Setup_1_Admin/1_Accounts.sql");
             Assert.Contains("Duplicate key name", result);
-            Assert.Equal(1L, await _app.ScalarAsync("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = DATABASE() AND table_name = 'AspNetUserTokens'"));
+            Assert.Equal(1L, await _app.ScalarAsync(tokensTables));
         }
 
         [Fact]

@@ -55,6 +55,11 @@ namespace DorroRel.Tests
                 Assert.Equal(rows, Regex.Matches(list, "data-record=").Count);
                 Assert.Equal(id, AppFixture.IdOf(list, "Edited " + edit));
             }
+
+            // An invalid entry is reported with its own message, and the valid ones are not listed.
+            list = await AppFixture.PostFormAsync(client, page, action, new Dictionary<string, string> { ["ID"] = "x", ["Name"] = "Invalid" });
+            Assert.Contains("Validation (ID): The value &#39;x&#39; is not valid for ID.", list);
+            Assert.DoesNotContain("Validation (Name)", list);
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ using Norvitor.Utils;
 using System.Security.Claims;
 using System.Text.RegularExpressions;
 using System.IO;
+using System.Data.Common;
 using System.Text.Encodings.Web;
 
 namespace DorroRel.Areas.Admin.Controllers
@@ -110,6 +111,25 @@ namespace DorroRel.Areas.Admin.Controllers
             if (!Path.GetFullPath(scriptFile).StartsWith(appDataFolder, StringComparison.OrdinalIgnoreCase))
                 return "The script file is not located in the application data folder.";
 
+            // Once the administrator account exists, only an administrator runs the scripts.
+            if (!User.IsInRole("Application Administrator"))
+            {
+                Claim claimForAdminRole = new Claim(
+                    "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                    "Application Administrator",
+                    "http://www.w3.org/2001/XMLSchema#string",
+                    App.IdentityIssuer);
+                try
+                {
+                    if ((await _usersManager.GetUsersForClaimAsync(claimForAdminRole)).Count > 0)
+                        return "Only an application administrator can run the setup scripts once the administrator account exists.";
+                }
+                catch (DbException)
+                {
+                    // The accounts tables are not installed yet.
+                }
+            }
+
             _logger.LogInformation("Executing T-SQL " + scriptFile);
 
             string TransactSqlScript;
@@ -121,7 +141,7 @@ namespace DorroRel.Areas.Admin.Controllers
             string returnMessage = "OK";
             using (Database db = new Database())
             {
-                Regex rxGOStatement = new Regex(@"^GO", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+                Regex rxGOStatement = new Regex(@"^\s*GO\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 string[] sqlStatements = rxGOStatement.Split(TransactSqlScript);
 
                 foreach (string sqlStatement in sqlStatements)
@@ -135,7 +155,7 @@ namespace DorroRel.Areas.Admin.Controllers
                         }
                         catch (Exception ex)
                         {
-                            returnMessage = ex.Message;
+                            returnMessage = returnMessage == "OK" ? ex.Message : returnMessage + Environment.NewLine + ex.Message;
                         }
                     }
                 }
@@ -282,6 +302,8 @@ namespace DorroRel.Areas.Admin.Controllers
                         }
                     }
 
+                    if (msg.Count > 0)
+                        TempData["AppMessage"] = msg.ToHtmlError();
                     return RedirectToAction(nameof(Settings));
                 }
                 else
