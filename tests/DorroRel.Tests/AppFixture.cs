@@ -125,8 +125,8 @@ namespace DorroRel.Tests
         private static string ContentRoot()
         {
             string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "001_DorroRel"))) dir = Path.GetDirectoryName(dir);
-            return Path.Combine(dir, "001_DorroRel", "src");
+            while (!File.Exists(Path.Combine(dir, "DorroRel", "DorroRel.csproj"))) dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "DorroRel");
         }
 
         public static async Task<string> RunScriptAsync(HttpClient client, string scriptFileName)

@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Razor.Hosting;
 
-// The views of 002_AspNetCore that were compiled by hand, each at the path the view engine finds it by.
+// The views in AspNetCore/ that were compiled by hand, each at the path the view engine finds it by.
 [assembly: RazorCompiledItem(typeof(AspNetCore.Areas_Archiving_Views_DocLinks_LinkDocuments), "mvc.1.0.view", "/Areas/Archiving/Views/DocLinks/LinkDocuments.cshtml")]
 [assembly: RazorCompiledItem(typeof(AspNetCore.Areas_Billing_Views_InvoiceItems__OnInvoiceList), "mvc.1.0.view", "/Areas/Billing/Views/InvoiceItems/_OnInvoiceList.cshtml")]
 [assembly: RazorCompiledItem(typeof(AspNetCore.Areas_Billing_Views_Invoices__Validated), "mvc.1.0.view", "/Areas/Billing/Views/Invoices/_Validated.cshtml")]
