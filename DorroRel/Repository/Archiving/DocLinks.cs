@@ -29,7 +29,7 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool Add(LinkToOrganization link)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				// The record key comes back through this output parameter, so it must be added
@@ -48,18 +48,18 @@ namespace DorroRel.Repository.Archiving
 				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = link.UpdatedBy;
 
 				// Any positive count from the procedure counts as success; zero or a negative
-				// value leaves q false.
+				// value leaves success false.
 				if (d.SaveRecord("Archiving.Documents_To_Organizations_Upsert", true) > 0)
-					q = true;
+					success = true;
 
 				// The output value is unboxed straight to long. This only works when the procedure
 				// assigns a bigint to @RecordID on every path that reports success; a DBNull there
 				// throws InvalidCastException after the row is already saved.
-				if (q)
+				if (success)
 					link.ID = (long)d.Params["@RecordID"].Value;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -95,7 +95,7 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool Add(LinkToPerson link)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				// Output key, read back only after a positive save count.
@@ -106,14 +106,14 @@ namespace DorroRel.Repository.Archiving
 				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = link.UpdatedBy;
 
 				if (d.SaveRecord("Archiving.Documents_To_Persons_Upsert", true) > 0)
-					q = true;
+					success = true;
 
 				// Needs a bigint in @RecordID whenever the save succeeds; DBNull would throw here.
-				if (q)
+				if (success)
 					link.ID = (long)d.Params["@RecordID"].Value;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -145,7 +145,7 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool Add(LinkToInvoice link)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				// Output key, read back only after a positive save count.
@@ -156,14 +156,14 @@ namespace DorroRel.Repository.Archiving
 				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = link.UpdatedBy;
 
 				if (d.SaveRecord("Archiving.Documents_To_Invoices_Upsert", true) > 0)
-					q = true;
+					success = true;
 
 				// Needs a bigint in @RecordID whenever the save succeeds; DBNull would throw here.
-				if (q)
+				if (success)
 					link.ID = (long)d.Params["@RecordID"].Value;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -195,7 +195,7 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool Add(LinkToProject link)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				// Output key, read back only after a positive save count.
@@ -206,14 +206,14 @@ namespace DorroRel.Repository.Archiving
 				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = link.UpdatedBy;
 
 				if (d.SaveRecord("Archiving.Documents_To_Projects_Upsert", true) > 0)
-					q = true;
+					success = true;
 
 				// Needs a bigint in @RecordID whenever the save succeeds; DBNull would throw here.
-				if (q)
+				if (success)
 					link.ID = (long)d.Params["@RecordID"].Value;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -247,7 +247,7 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool Add(LinkToActivity link)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
@@ -259,14 +259,14 @@ namespace DorroRel.Repository.Archiving
 				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = link.UpdatedBy;
 
 				if (d.SaveRecord("Archiving.Documents_To_Activities_Upsert", true) > 0)
-					q = true;
+					success = true;
 
 				// Needs a bigint in @RecordID whenever the save succeeds; DBNull would throw here.
-				if (q)
+				if (success)
 					link.ID = (long)d.Params["@RecordID"].Value;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -304,26 +304,26 @@ namespace DorroRel.Repository.Archiving
 			// A missing timestamp defaults to the local server clock (DateTime.Now), not UTC, so
 			// these rows carry local time.
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
-			bool q = false;
-			using (Database c = new Database())
+			bool success = false;
+			using (Database d = new Database())
 			{
 				// The procedure is given the output key parameter here as well, but its value is
 				// never read back in this method.
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
 				// By this point updatedOn always has a value, so the conditional always takes the
 				// first branch. The value is still rounded to the minute by SmallDateTime.
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
 				// A positive count from the procedure is the only signal of success; no exception
 				// handling happens here, so database errors propagate to the caller.
-				if (c.SaveRecord("Archiving.Documents_To_Organizations_Upsert", true) > 0)
-					q = true;
+				if (d.SaveRecord("Archiving.Documents_To_Organizations_Upsert", true) > 0)
+					success = true;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -334,15 +334,15 @@ namespace DorroRel.Repository.Archiving
 		{
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
 			bool success = false;
-			using (Database c = new Database())
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (await c.SaveRecordAsync("Archiving.Documents_To_Organizations_Upsert", true) > 0)
+				if (await d.SaveRecordAsync("Archiving.Documents_To_Organizations_Upsert", true) > 0)
 					success = true;
 			}
 
@@ -357,20 +357,20 @@ namespace DorroRel.Repository.Archiving
 		{
 			// A missing timestamp becomes the local server time.
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
-			bool q = false;
-			using (Database c = new Database())
+			bool success = false;
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (c.SaveRecord("Archiving.Documents_To_Persons_Upsert", true) > 0)
-					q = true;
+				if (d.SaveRecord("Archiving.Documents_To_Persons_Upsert", true) > 0)
+					success = true;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -380,15 +380,15 @@ namespace DorroRel.Repository.Archiving
 		{
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
 			bool success = false;
-			using (Database c = new Database())
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (await c.SaveRecordAsync("Archiving.Documents_To_Persons_Upsert", true) > 0)
+				if (await d.SaveRecordAsync("Archiving.Documents_To_Persons_Upsert", true) > 0)
 					success = true;
 			}
 
@@ -403,20 +403,20 @@ namespace DorroRel.Repository.Archiving
 		{
 			// A missing timestamp becomes the local server time.
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
-			bool q = false;
-			using (Database c = new Database())
+			bool success = false;
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (c.SaveRecord("Archiving.Documents_To_Invoices_Upsert", true) > 0)
-					q = true;
+				if (d.SaveRecord("Archiving.Documents_To_Invoices_Upsert", true) > 0)
+					success = true;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -426,15 +426,15 @@ namespace DorroRel.Repository.Archiving
 		{
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
 			bool success = false;
-			using (Database c = new Database())
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (await c.SaveRecordAsync("Archiving.Documents_To_Invoices_Upsert", true) > 0)
+				if (await d.SaveRecordAsync("Archiving.Documents_To_Invoices_Upsert", true) > 0)
 					success = true;
 			}
 
@@ -449,20 +449,20 @@ namespace DorroRel.Repository.Archiving
 		{
 			// A missing timestamp becomes the local server time.
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
-			bool q = false;
-			using (Database c = new Database())
+			bool success = false;
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (c.SaveRecord("Archiving.Documents_To_Projects_Upsert", true) > 0)
-					q = true;
+				if (d.SaveRecord("Archiving.Documents_To_Projects_Upsert", true) > 0)
+					success = true;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -472,15 +472,15 @@ namespace DorroRel.Repository.Archiving
 		{
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
 			bool success = false;
-			using (Database c = new Database())
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (await c.SaveRecordAsync("Archiving.Documents_To_Projects_Upsert", true) > 0)
+				if (await d.SaveRecordAsync("Archiving.Documents_To_Projects_Upsert", true) > 0)
 					success = true;
 			}
 
@@ -495,20 +495,20 @@ namespace DorroRel.Repository.Archiving
 		{
 			// A missing timestamp becomes the local server time.
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
-			bool q = false;
-			using (Database c = new Database())
+			bool success = false;
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (c.SaveRecord("Archiving.Documents_To_Activities_Upsert", true) > 0)
-					q = true;
+				if (d.SaveRecord("Archiving.Documents_To_Activities_Upsert", true) > 0)
+					success = true;
 			}
 
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -518,15 +518,15 @@ namespace DorroRel.Repository.Archiving
 		{
 			if (!updatedOn.HasValue) updatedOn = DateTime.Now;
 			bool success = false;
-			using (Database c = new Database())
+			using (Database d = new Database())
 			{
-				c.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
-				c.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				c.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
-				c.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
-				c.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
+				d.AddParam("@RecordID", SqlDbType.BigInt).Direction = ParameterDirection.Output;
+				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
+				d.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
+				d.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = updatedOn.HasValue ? updatedOn.Value : DateTime.Now;
+				d.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = updatedBy;
 
-				if (await c.SaveRecordAsync("Archiving.Documents_To_Activities_Upsert", true) > 0)
+				if (await d.SaveRecordAsync("Archiving.Documents_To_Activities_Upsert", true) > 0)
 					success = true;
 			}
 
@@ -543,14 +543,14 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToOrganization(long RecordID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@RecordID", SqlDbType.BigInt).Value = RecordID;
 				if (d.DeleteRecord("Archiving.Documents_To_Organizations_Del", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		public static async Task<bool> DeleteLinkToOrganizationAsync(long RecordID)
@@ -571,7 +571,7 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToOrganization(int OrganizationID, long DocumentID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				// The parameter names must match the _1 procedure; their order here follows the
@@ -579,9 +579,9 @@ namespace DorroRel.Repository.Archiving
 				d.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
 				if (d.DeleteRecord("Archiving.Documents_To_Organizations_Del_1", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -605,14 +605,14 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToPerson(long RecordID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@RecordID", SqlDbType.BigInt).Value = RecordID;
 				if (d.DeleteRecord("Archiving.Documents_To_Persons_Del", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		public static async Task<bool> DeleteLinkToPersonAsync(long RecordID)
@@ -633,15 +633,15 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToPerson(int PersonID, long DocumentID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
 				if (d.DeleteRecord("Archiving.Documents_To_Persons_Del_1", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -665,14 +665,14 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToInvoice(long RecordID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@RecordID", SqlDbType.BigInt).Value = RecordID;
 				if (d.DeleteRecord("Archiving.Documents_To_Invoices_Del", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		public static async Task<bool> DeleteLinkToInvoiceAsync(long RecordID)
@@ -693,15 +693,15 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToInvoice(int InvoiceID, long DocumentID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
 				if (d.DeleteRecord("Archiving.Documents_To_Invoices_Del_1", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -725,14 +725,14 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToProject(long RecordID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@RecordID", SqlDbType.BigInt).Value = RecordID;
 				if (d.DeleteRecord("Archiving.Documents_To_Projects_Del", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		public static async Task<bool> DeleteLinkToProjectAsync(long RecordID)
@@ -753,15 +753,15 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToProject(int ProjectID, long DocumentID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
 				if (d.DeleteRecord("Archiving.Documents_To_Projects_Del_1", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -785,14 +785,14 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToActivity(long RecordID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@RecordID", SqlDbType.BigInt).Value = RecordID;
 				if (d.DeleteRecord("Archiving.Documents_To_Activities_Del", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		public static async Task<bool> DeleteLinkToActivityAsync(long RecordID)
@@ -814,15 +814,15 @@ namespace DorroRel.Repository.Archiving
 		/// </summary>
 		public static bool DeleteLinkToActivity(long ActivityID, long DocumentID)
 		{
-			bool q = false;
+			bool success = false;
 			using (Database d = new Database())
 			{
 				d.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
 				if (d.DeleteRecord("Archiving.Documents_To_Activities_Del_1", true) > 0)
-					q = true;
+					success = true;
 			}
-			return q;
+			return success;
 		}
 
 		/// <summary>
@@ -853,12 +853,11 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				// rdr and r are the same reader under two names. The using statement disposes it
-				// before the Database that owns the connection is disposed.
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Organizations_Grid_1", true))
+				// The using statement disposes the reader before the Database that owns the connection
+				// is disposed.
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Organizations_Grid_1", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						OrganizationModel m = new OrganizationModel();
 						// Columns read without a DBNull check must never be null in the result
@@ -907,10 +906,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Organizations_Grid_1", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Organizations_Grid_1", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						OrganizationModel m = new OrganizationModel();
 						m.ID = (int)r["Organization_ID"];
@@ -948,10 +946,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Persons_Grid_1", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Persons_Grid_1", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						PersonModel m = new PersonModel();
 						// Person_ID (int), Segment_ID (tinyint), the segment name and both name
@@ -993,10 +990,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Persons_Grid_1", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Persons_Grid_1", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						PersonModel m = new PersonModel();
 						m.ID = (int)r["Person_ID"];
@@ -1035,10 +1031,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Invoices_Grid_1", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Invoices_Grid_1", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						InvoiceModel m = new InvoiceModel();
 						m.ID = (int)r["Invoice_ID"];
@@ -1107,10 +1102,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Invoices_Grid_1", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Invoices_Grid_1", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						InvoiceModel m = new InvoiceModel();
 						m.ID = (int)r["Invoice_ID"];
@@ -1170,10 +1164,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Projects_Grid_1", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Projects_Grid_1", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						ProjectModel m = new ProjectModel();
 						m.ID = (int)r["Project_ID"];
@@ -1211,10 +1204,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Projects_Grid_1", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Projects_Grid_1", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						ProjectModel m = new ProjectModel();
 						m.ID = (int)r["Project_ID"];
@@ -1249,10 +1241,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Activities_Grid_1", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Activities_Grid_1", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						ActivityModel m = new ActivityModel();
 						m.ID = (long)r["Activity_ID"];
@@ -1311,10 +1302,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@DocumentID", SqlDbType.BigInt).Value = DocumentID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Activities_Grid_1", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Activities_Grid_1", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						ActivityModel m = new ActivityModel();
 						m.ID = (long)r["Activity_ID"];
@@ -1365,10 +1355,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Organizations_Grid_2", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Organizations_Grid_2", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						DocumentModel m = new DocumentModel();
 						// Document_ID (bigint), Title, Document_Date, Added_On and Updated_On are
@@ -1406,10 +1395,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@OrganizationID", SqlDbType.Int).Value = OrganizationID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Organizations_Grid_2", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Organizations_Grid_2", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1440,10 +1428,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Persons_Grid_2", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Persons_Grid_2", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1474,10 +1461,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@PersonID", SqlDbType.Int).Value = PersonID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Persons_Grid_2", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Persons_Grid_2", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1508,10 +1494,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Invoices_Grid_2", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Invoices_Grid_2", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1542,10 +1527,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@InvoiceID", SqlDbType.Int).Value = InvoiceID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Invoices_Grid_2", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Invoices_Grid_2", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1576,10 +1560,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Projects_Grid_2", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Projects_Grid_2", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1610,10 +1593,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@ProjectID", SqlDbType.Int).Value = ProjectID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Projects_Grid_2", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Projects_Grid_2", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1644,10 +1626,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
-				SqlDataReader rdr, r;
-				using (rdr = r = d.GetSqlDataReader("Archiving.Documents_To_Activities_Grid_2", true))
+				using (SqlDataReader r = d.GetSqlDataReader("Archiving.Documents_To_Activities_Grid_2", true))
 				{
-					while (rdr.Read())
+					while (r.Read())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];
@@ -1678,10 +1659,9 @@ namespace DorroRel.Repository.Archiving
 			using (Database d = new Database())
 			{
 				d.AddParam("@ActivityID", SqlDbType.BigInt).Value = ActivityID;
-				SqlDataReader rdr, r;
-				using (rdr = r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Activities_Grid_2", true))
+				using (SqlDataReader r = await d.GetSqlDataReaderAsync("Archiving.Documents_To_Activities_Grid_2", true))
 				{
-					while (await rdr.ReadAsync())
+					while (await r.ReadAsync())
 					{
 						DocumentModel m = new DocumentModel();
 						m.ID = (long)r["Document_ID"];

@@ -23,7 +23,7 @@ namespace DorroRel.Repository.CRM
         {
             // Stays false unless the stored procedure reports at least one affected row, so
             // callers can treat false as "nothing was written".
-            bool status = false;
+            bool success = false;
 
             // The Database instance is disposed at the end of this block, so every parameter and
             // the output value must be read before leaving it.
@@ -59,9 +59,8 @@ namespace DorroRel.Repository.CRM
                     db.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = orgSite.UpdatedOn;
                     db.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = orgSite.UpdatedBy;
 
-                    // The update passes true as the second argument and the insert passes false.
-                    // Keep that pairing when editing either branch.
-                    if (db.SaveRecord("CRM.Orgs_Sites_Upd", true) > 0) status = true;
+                    // The update passes true as throwOnError and the insert passes false.
+                    if (db.SaveRecord("CRM.Orgs_Sites_Upd", true) > 0) success = true;
 
                 }
                 else
@@ -88,18 +87,18 @@ namespace DorroRel.Repository.CRM
                     db.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = orgSite.UpdatedBy;
 
                     // An insert counts as saved only when SaveRecord returns a positive count.
-                    if (db.SaveRecord("CRM.Orgs_Sites_Ins", false) > 0) status = true;
+                    if (db.SaveRecord("CRM.Orgs_Sites_Ins", false) > 0) success = true;
 
                     // The new ID is copied back to the model only on success. After a failed
                     // insert the model keeps a null ID, so saving it again will try another insert
                     // rather than an update.
-                    if (status)
+                    if (success)
                         orgSite.ID = (int)db.Params["@SiteID"].Value;
 
                 }
             }
 
-            return status;
+            return success;
         }
 
         /// <summary>
@@ -110,7 +109,7 @@ namespace DorroRel.Repository.CRM
         public static async Task<bool> SaveAsync(OrgSiteModel orgSite)
         {
             // Mirrors Save step for step. A change to either method must be made in both.
-            bool status = false;
+            bool success = false;
 
             // The awaited save runs inside this using block, so the Database is disposed only
             // after the call completes.
@@ -144,7 +143,7 @@ namespace DorroRel.Repository.CRM
                     // The update reports success only when the procedure affected at least one
                     // row.
                     if (await db.SaveRecordAsync("CRM.Orgs_Sites_Upd", true) > 0)
-                        status = true;
+                        success = true;
 
                 }
                 else
@@ -170,20 +169,19 @@ namespace DorroRel.Repository.CRM
                     db.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = orgSite.UpdatedOn;
                     db.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = orgSite.UpdatedBy;
 
-                    // The insert's second argument differs from the update's, matching the
-                    // synchronous Save.
+                    // throwOnError is false on the insert, as in the synchronous Save.
                     if (await db.SaveRecordAsync("CRM.Orgs_Sites_Ins", false) > 0)
-                        status = true;
+                        success = true;
 
                     // The ID is written back only after a successful insert, so a failure leaves
                     // the model unchanged.
-                    if (status)
+                    if (success)
                         orgSite.ID = (int)db.Params["@SiteID"].Value;
 
                 }
             }
 
-            return status;
+            return success;
         }
 
         /// <summary>

@@ -177,22 +177,19 @@ namespace DorroRel.Repository.CRM
             {
                 db.AddParam("@ContactID", System.Data.SqlDbType.BigInt).Value = contactID;
                 var rdrReader = await db.GetSqlDataReaderAsync("CRM.Pers_Contacts_Sel", true);
-                var row = rdrReader;
-                // The same reader is used under two names; row reads the current record that
-                // ReadAsync has advanced to.
                 if (await rdrReader.ReadAsync())
                 {
                     entity = new Areas.CRM.Models.PersContactModel();
 
-                    entity.ID = (long)row["Contact_ID"];
-                    entity.PersonID = (int)row["Person_ID"];
-                    if (row["Site_ID"] != DBNull.Value) entity.SiteID = (int)row["Site_ID"];
-                    entity.Contact = ((string)row["Contact"]);
-                    if (row["Comments"] != DBNull.Value) entity.Comments = ((string)row["Comments"]);
-                    entity.Type = (Areas.CRM.Models.ContactType)(byte)row["Contact_Type_ID"];
-                    entity.Status = (Areas.CRM.Models.ContactStatus)(byte)row["Contact_Status_ID"];
-                    entity.UpdatedOn = (DateTime)row["Updated_On"];
-                    if (row["Updated_By"] != DBNull.Value) entity.UpdatedBy = ((string)row["Updated_By"]);
+                    entity.ID = (long)rdrReader["Contact_ID"];
+                    entity.PersonID = (int)rdrReader["Person_ID"];
+                    if (rdrReader["Site_ID"] != DBNull.Value) entity.SiteID = (int)rdrReader["Site_ID"];
+                    entity.Contact = ((string)rdrReader["Contact"]);
+                    if (rdrReader["Comments"] != DBNull.Value) entity.Comments = ((string)rdrReader["Comments"]);
+                    entity.Type = (Areas.CRM.Models.ContactType)(byte)rdrReader["Contact_Type_ID"];
+                    entity.Status = (Areas.CRM.Models.ContactStatus)(byte)rdrReader["Contact_Status_ID"];
+                    entity.UpdatedOn = (DateTime)rdrReader["Updated_On"];
+                    if (rdrReader["Updated_By"] != DBNull.Value) entity.UpdatedBy = ((string)rdrReader["Updated_By"]);
                 }
 
                 rdrReader.Dispose();
@@ -217,8 +214,7 @@ namespace DorroRel.Repository.CRM
                 db.AddParam("@PersonID", System.Data.SqlDbType.Int).Value = personID;
                 // One model is added per row in the order the procedure returns them; a person
                 // with no contacts gives an empty list, never null.
-                var sdr = db.GetSqlDataReader("CRM.Pers_Contacts_Grid_1", true);
-                var rdr = sdr;
+                var rdr = db.GetSqlDataReader("CRM.Pers_Contacts_Grid_1", true);
                 while (rdr.Read())
                 {
                     item = new Areas.CRM.Models.PersContactModel();
@@ -256,20 +252,19 @@ namespace DorroRel.Repository.CRM
             {
                 db.AddParam("@PersonID", System.Data.SqlDbType.Int).Value = personID;
                 var rdrReader = await db.GetSqlDataReaderAsync("CRM.Pers_Contacts_Grid_1", true);
-                var row = rdrReader;
                 while (await rdrReader.ReadAsync())
                 {
                     item = new Areas.CRM.Models.PersContactModel();
 
-                    item.ID = (long)row["Contact_ID"];
-                    item.PersonID = (int)row["Person_ID"];
-                    if (row["Site_ID"] != DBNull.Value) item.SiteID = (int)row["Site_ID"];
-                    item.Contact = ((string)row["Contact"]);
-                    if (row["Comments"] != DBNull.Value) item.Comments = ((string)row["Comments"]);
-                    item.Type = (Areas.CRM.Models.ContactType)(byte)row["Contact_Type_ID"];
-                    item.Status = (Areas.CRM.Models.ContactStatus)(byte)row["Contact_Status_ID"];
-                    item.UpdatedOn = (DateTime)row["Updated_On"];
-                    if (row["Updated_By"] != DBNull.Value) item.UpdatedBy = ((string)row["Updated_By"]);
+                    item.ID = (long)rdrReader["Contact_ID"];
+                    item.PersonID = (int)rdrReader["Person_ID"];
+                    if (rdrReader["Site_ID"] != DBNull.Value) item.SiteID = (int)rdrReader["Site_ID"];
+                    item.Contact = ((string)rdrReader["Contact"]);
+                    if (rdrReader["Comments"] != DBNull.Value) item.Comments = ((string)rdrReader["Comments"]);
+                    item.Type = (Areas.CRM.Models.ContactType)(byte)rdrReader["Contact_Type_ID"];
+                    item.Status = (Areas.CRM.Models.ContactStatus)(byte)rdrReader["Contact_Status_ID"];
+                    item.UpdatedOn = (DateTime)rdrReader["Updated_On"];
+                    if (rdrReader["Updated_By"] != DBNull.Value) item.UpdatedBy = ((string)rdrReader["Updated_By"]);
                     list.Add(item);
                 }
 

@@ -25,8 +25,7 @@ namespace DorroRel.Repository.CRM
                     db.AddParam("@FieldComments", System.Data.SqlDbType.NText).Value = persField.Comments;
                     db.AddParam("@IsUnique", System.Data.SqlDbType.Bit).Value = persField.IsUnique;
                     db.AddParam("@IsRetired", System.Data.SqlDbType.Bit).Value = persField.IsRetired;
-                    // The enum is cast to byte to fit the TinyInt column. An enum value above 255
-                    // would not survive this cast.
+                    // The enum is cast to byte to fit the TinyInt column.
                     db.AddParam("@FieldTypeID", System.Data.SqlDbType.TinyInt).Value = (byte)persField.FieldType;
                     if (db.SaveRecord("CRM.Pers_Field_Names_Upd", true) > 0) success = true;
                 }
@@ -49,7 +48,7 @@ namespace DorroRel.Repository.CRM
                     // matches the SmallInt declared for @FieldID; changing that type means
                     // changing this cast too.
                     if (success)
-                        persField.ID = (short)db.Params["@FieldID"].Value; ;
+                        persField.ID = (short)db.Params["@FieldID"].Value;
                 }
             }
 
@@ -95,7 +94,7 @@ namespace DorroRel.Repository.CRM
                     // parameter has no value until the procedure has run. The cast to short
                     // matches the SmallInt declared for @FieldID.
                     if (success)
-                        persField.ID = (short)db.Params["@FieldID"].Value; ;
+                        persField.ID = (short)db.Params["@FieldID"].Value;
                 }
             }
 

@@ -35,14 +35,14 @@ namespace DorroRel.Areas.CRM.Models {
         /// </summary>
         public static List<string> NamePrefixes {
             get {
-                List<string> q = new List<string>();
-                q.Add("A.F.");
-                q.Add("P.F.A.");
-                q.Add("R.A.");
-                q.Add("S.C.");
-                q.Add("S.C.S.");
-                q.Add("S.N.C.");
-                return q;
+                List<string> prefixes = new List<string>();
+                prefixes.Add("A.F.");
+                prefixes.Add("P.F.A.");
+                prefixes.Add("R.A.");
+                prefixes.Add("S.C.");
+                prefixes.Add("S.C.S.");
+                prefixes.Add("S.N.C.");
+                return prefixes;
             }
         }
         /// <summary>
@@ -50,12 +50,12 @@ namespace DorroRel.Areas.CRM.Models {
         /// </summary>
         public static List<string> NameSuffixes {
             get {
-                List<string> q = new List<string>();
-                q.Add("S.A.");
-                q.Add("S.R.L.");
-                q.Add("S.C.A.");
-                q.Add("C.I.A.");
-                return q;
+                List<string> suffixes = new List<string>();
+                suffixes.Add("S.A.");
+                suffixes.Add("S.R.L.");
+                suffixes.Add("S.C.A.");
+                suffixes.Add("C.I.A.");
+                return suffixes;
             }
         }
 

@@ -34,13 +34,13 @@ namespace DorroRel.Areas.CRM.Models {
         /// </summary>
         public static List<string> NamePrefixes {
             get {
-                List<string> q = new List<string>();
-                q.Add("Ms.");
-                q.Add("Mr.");
-                q.Add("Mrs.");
-                q.Add("Dr.");
-                q.Add("Prof.");
-                return q;
+                List<string> prefixes = new List<string>();
+                prefixes.Add("Ms.");
+                prefixes.Add("Mr.");
+                prefixes.Add("Mrs.");
+                prefixes.Add("Dr.");
+                prefixes.Add("Prof.");
+                return prefixes;
             }
         }
         /// <summary>
@@ -48,11 +48,11 @@ namespace DorroRel.Areas.CRM.Models {
         /// </summary>
         public static List<string> NameSuffixes {
             get {
-                List<string> q = new List<string>();
-                q.Add("Phd.");
-                q.Add("Jr.");
-                q.Add("Sr.");
-                return q;
+                List<string> suffixes = new List<string>();
+                suffixes.Add("Phd.");
+                suffixes.Add("Jr.");
+                suffixes.Add("Sr.");
+                return suffixes;
             }
         }
 
