@@ -34,9 +34,9 @@ namespace DorroRel.Areas.Admin.Controllers
             if (App.DatabaseIsSetUp)
             {
                 Claim claimForAdminRole = new Claim(
-                    "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                    ClaimTypes.Role,
                     "Application Administrator",
-                    "http://www.w3.org/2001/XMLSchema#string",
+                    ClaimValueTypes.String,
                     App.IdentityIssuer);
                 var administratorAccounts = await _usersManager.GetUsersForClaimAsync(claimForAdminRole);
 
@@ -115,9 +115,9 @@ namespace DorroRel.Areas.Admin.Controllers
             if (!User.IsInRole("Application Administrator"))
             {
                 Claim claimForAdminRole = new Claim(
-                    "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                    ClaimTypes.Role,
                     "Application Administrator",
-                    "http://www.w3.org/2001/XMLSchema#string",
+                    ClaimValueTypes.String,
                     App.IdentityIssuer);
                 try
                 {
@@ -174,9 +174,9 @@ namespace DorroRel.Areas.Admin.Controllers
             viewModel.SendReminder = false;
 
             Claim claimForAdminRole = new Claim(
-                "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                ClaimTypes.Role,
                 "Application Administrator",
-                "http://www.w3.org/2001/XMLSchema#string",
+                ClaimValueTypes.String,
                 App.IdentityIssuer);
 
             viewModel.Administrators = await _usersManager.GetUsersForClaimAsync(claimForAdminRole);
@@ -221,52 +221,52 @@ namespace DorroRel.Areas.Admin.Controllers
 
 
             Claim claimForAdminRole = new Claim(
-                "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                ClaimTypes.Role,
                 "Application Administrator",
-                "http://www.w3.org/2001/XMLSchema#string",
+                ClaimValueTypes.String,
                 App.IdentityIssuer);
 
             viewModel.Administrators = await _usersManager.GetUsersForClaimAsync(claimForAdminRole);
 
             if (viewModel.Administrators.Count == 0)
             {
-                ApplicationUser applicationAddministrator =
+                ApplicationUser applicationAdministrator =
                     new ApplicationUser { UserName = "Administrator", Email = viewModel.EmailAddress };
 
-                applicationAddministrator.FirstName = "Master-Admin";
-                applicationAddministrator.LastName = "Builtin-User";
-                applicationAddministrator.EmailConfirmed = true;
+                applicationAdministrator.FirstName = "Master-Admin";
+                applicationAdministrator.LastName = "Builtin-User";
+                applicationAdministrator.EmailConfirmed = true;
 
-                IdentityResult result = await _usersManager.CreateAsync(applicationAddministrator, viewModel.Password);
+                IdentityResult result = await _usersManager.CreateAsync(applicationAdministrator, viewModel.Password);
                 if (result.Succeeded)
                 {
                     // Add Roles
-                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
-                    "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier",
+                    await _usersManager.AddClaimAsync(applicationAdministrator, new Claim(
+                    ClaimTypes.NameIdentifier,
                     "Administrator",
-                    "http://www.w3.org/2001/XMLSchema#string",
+                    ClaimValueTypes.String,
                     App.IdentityIssuer));
 
-                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
-                        "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname",
+                    await _usersManager.AddClaimAsync(applicationAdministrator, new Claim(
+                        ClaimTypes.GivenName,
                         "Master-Admin",
-                        "http://www.w3.org/2001/XMLSchema#string",
+                        ClaimValueTypes.String,
                         App.IdentityIssuer));
 
-                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
-                        "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name",
+                    await _usersManager.AddClaimAsync(applicationAdministrator, new Claim(
+                        ClaimTypes.Name,
                         "Builtin-User",
-                        "http://www.w3.org/2001/XMLSchema#string",
+                        ClaimValueTypes.String,
                         App.IdentityIssuer));
 
-                    await _usersManager.AddClaimAsync(applicationAddministrator, new Claim(
-                        "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
+                    await _usersManager.AddClaimAsync(applicationAdministrator, new Claim(
+                        ClaimTypes.Role,
                         "Application Administrator",
-                        "http://www.w3.org/2001/XMLSchema#string",
+                        ClaimValueTypes.String,
                         App.IdentityIssuer));
 
                     // Login and Redirect to Settings
-                    await _signInManager.SignInAsync(applicationAddministrator, isPersistent: false);
+                    await _signInManager.SignInAsync(applicationAdministrator, isPersistent: false);
 
                     if (viewModel.SendReminder)
                     {
