@@ -33,8 +33,8 @@ namespace DorroRel.Repository.Billing
         if (!string.IsNullOrEmpty(currency))
           db.Params["@Currency"].Value = currency;
 
-        // The second argument is passed as true to run a stored procedure by name, here and in
-        // every other call in this class.
+        // The second argument (throwOnError) is true here and in every other call in this class,
+        // so a database error reaches the caller.
         using (SqlDataReader rdrReader = db.GetSqlDataReader("Billing.Customer_Billing_Details_Organization", true))
         {
           // If is used instead of while, so the method maps at most one row.

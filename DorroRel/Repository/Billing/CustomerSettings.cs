@@ -19,8 +19,8 @@ namespace DorroRel.Repository.Billing
 		/// <returns>Boolean flag to determine if save was successful</returns>
 		public static bool Save(CustomerSettingsModel customerSettings)
 		{
-			// Stays false unless the procedure reports at least one affected row; an exception
-			// from the database is not caught and reaches the caller instead of a false result.
+			// Stays false unless the procedure reports at least one affected row; a database error
+			// on the update reaches the caller, while on the upsert it gives a false result.
 			bool result = false;
 			using (Database database = new Database())
 			{
@@ -40,8 +40,7 @@ namespace DorroRel.Repository.Billing
 					// spaces on the server and comes back padded on retrieval.
 					database.AddParam("@Currency", SqlDbType.Char, 3).Value = customerSettings.Currency;
 					database.AddParam("@PreferredAccountID", SqlDbType.Int).Value = customerSettings.PreferredAccountID;
-					// TinyInt holds 0 to 255, so a percentage or a number of days above 255 cannot
-					// be sent; a discount of 300 fails rather than being stored.
+					// TinyInt holds 0 to 255, the range of the model's byte properties.
 					database.AddParam("@MaximumDiscountPercentage", SqlDbType.TinyInt).Value = customerSettings.MaximumDiscountPercentage;
 					database.AddParam("@PaymentAllowanceInDays", SqlDbType.TinyInt).Value = customerSettings.PaymentAllowanceInDays;
 					// SmallDateTime keeps only whole minutes, so 10:15:40 is stored as 10:16 and a
@@ -49,9 +48,7 @@ namespace DorroRel.Repository.Billing
 					database.AddParam("@UpdatedOn", SqlDbType.SmallDateTime).Value = customerSettings.UpdatedOn;
 					database.AddParam("@UpdatedBy", SqlDbType.NVarChar, 128).Value = customerSettings.UpdatedBy;
 
-					// The second argument is true here and false for the upsert call; the insert
-					// path needs the output parameter intact afterwards, so the two calls should
-					// not be made alike without checking what SaveRecord does with that flag.
+					// The second argument (throwOnError) is true here and false for the upsert call.
 					if (database.SaveRecord("Billing.Customer_Settings_Upd", true) > 0)
 						result = true;
 				}

@@ -30,8 +30,7 @@ namespace DorroRel.Repository.CRM
                     db.AddParam("@FieldComments",SqlDbType.NText).Value = orgField.Comments;
                     db.AddParam("@IsUnique",SqlDbType.Bit).Value = orgField.IsUnique;
                     db.AddParam("@IsRetired",SqlDbType.Bit).Value = orgField.IsRetired;
-                    // The enum is stored as a TinyInt, so every FieldType value must fit in 0 to
-                    // 255 or the byte cast will wrap.
+                    // The enum's underlying type is byte, stored as a TinyInt.
                     db.AddParam("@FieldTypeID",SqlDbType.TinyInt).Value = (byte) orgField.FieldType;
                     // Success means the call reported at least one affected row; zero rows, such
                     // as an ID that no longer exists, returns false rather than throwing.
@@ -109,8 +108,7 @@ namespace DorroRel.Repository.CRM
                         if (rdrReader["Field_Comments"] != DBNull.Value) orgField.Comments = (string) rdrReader["Field_Comments"];
                         orgField.IsUnique = (bool) rdrReader["Is_Unique"];
                         orgField.IsRetired = (bool) rdrReader["Is_Retired"];
-                        // The column arrives as a byte and must be unboxed to byte before the enum
-                        // cast; casting the boxed object straight to FieldType would throw.
+                        // The column arrives as a byte, the enum's underlying type.
                         orgField.FieldType = (FieldType) (byte) rdrReader["Field_Type_ID"];
                     }
                 }

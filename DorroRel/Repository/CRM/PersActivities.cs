@@ -37,8 +37,7 @@ namespace DorroRel.Repository.CRM
                     // reader throw InvalidCastException.
                     db.AddParam("@ActivityID", System.Data.SqlDbType.BigInt).Value = persActivity.ID.Value;
                     db.AddParam("@PersonID", System.Data.SqlDbType.Int).Value = persActivity.PersonID;
-                    // The enum is stored as its byte value, so every ActivityStatus member must
-                    // fit in 0–255. A value above 255 would not fit a TinyInt.
+                    // The enum is stored as its byte value, in a TinyInt.
                     db.AddParam("@ActivityStatusID", System.Data.SqlDbType.TinyInt).Value = (byte)persActivity.Status;
                     // The sizes given here (256, 1024, 128) set the length of the parameters sent
                     // to the procedure. Keep them in step with the procedure's declared sizes, or
@@ -198,9 +197,8 @@ namespace DorroRel.Repository.CRM
                         if (rdr["Completed_By"] != System.DBNull.Value) entity.CompletedBy = (string)rdr["Completed_By"];
                         entity.IsBillable = (bool)rdr["Billable"];
                         if (rdr["Invoice_IDs"] != System.DBNull.Value) entity.InvoiceIDs = (string)rdr["Invoice_IDs"];
-                        // Duration stays at the model's default when the column is NULL. "Not
-                        // recorded" can be told apart from zero only if the property type allows
-                        // null.
+                        // Duration stays null when the column is NULL, so "not recorded" is told
+                        // apart from zero.
                         if (rdr["Duration_In_Minutes"] != System.DBNull.Value) entity.DurationInMinutes = (int)rdr["Duration_In_Minutes"];
                         entity.UpdatedOn = (DateTime)rdr["Updated_On"];
                         if (rdr["Updated_By"] != System.DBNull.Value) entity.UpdatedBy = (string)rdr["Updated_By"];

@@ -168,7 +168,6 @@ namespace DorroRel.Areas.Admin.Controllers
                 msg.AppendMessage("The segment could not be deleted. This happened most probably because the are still some organizations in this segment.");
                 // The anonymous object's property name becomes the route value name, so the
                 // Organizations Lookup action in the CRM area receives the filter as "SegmentID".
-                // Renaming the local variable or parameter renames that query key.
                 msg.AppendLinkButton("View the organizations", Url.Action("Lookup", "Organizations", new { area = "CRM", SegmentID }), "btn btn-sm btn-primary");
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
@@ -242,7 +241,7 @@ namespace DorroRel.Areas.Admin.Controllers
         // ------------------------------------------------------------------------------
         public async Task<ViewResult> Integers()
         {
-            // The "Integers" pages list fields of type Number.
+            // The "Integers" pages list fields of type Integer.
             var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Integer);
 
             return View(viewModel);
@@ -290,7 +289,7 @@ namespace DorroRel.Areas.Admin.Controllers
                 ViewBag.AppMessage = msg.ToHtmlError();
             }
 
-            // The same Number filter as the page must be used here, or the refreshed list would
+            // The same Integer filter as the page must be used here, or the refreshed list would
             // show a different set of fields.
             var viewModel = await DorroRel.Repository.CRM.OrgFields.ListAllAsync(FieldType.Integer);
 
